@@ -1,0 +1,5 @@
+using UnityEngine;
+
+public class AlbumPhotoMananger : MonoBehaviour {
+	public string photoPath = string.Empty;
+}

@@ -1,0 +1,8 @@
+/*
+ * Component with no members; attached to a GameObject it adds no behavior beyond its presence.
+ */
+using UnityEngine;
+
+public class CCScrollDragRoot : MonoBehaviour 
+{
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using strange.extensions.signal.impl;
+
+public class CakeItemSingal : Signal<CakeItemInfo>
+{
+
+}

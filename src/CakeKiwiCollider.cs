@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CakeKiwiCollider : MonoBehaviour
+{
+    public int index;
+}

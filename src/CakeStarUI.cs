@@ -1,0 +1,17 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class CakeStarUI : MonoBehaviour
+{
+    public GameObject starUI;
+    public Image starFillBar;
+    public Text starNumText;
+
+	void Start() {
+		
+	}
+	
+	void Update() {
+		
+	}
+}

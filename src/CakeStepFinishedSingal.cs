@@ -1,0 +1,4 @@
+using strange.extensions.signal.impl;
+using UnityEngine;
+
+public class CakeStepFinishedSingal : Signal<CakeStep> {}

@@ -1,0 +1,128 @@
+using UnityEngine;
+using UnityEngine.EventSystems;
+
+public class CakeTopperButton : CakeItemButton
+{
+    public static CakeTopperButton CreateButton(Transform parent, CakeItemInfo _data)
+    {
+        CakeTopperButton button = CCLoad.Load <CakeTopperButton>("cakeCategory/cakedesign_button_topper", parent);
+        button.InitInfo(_data);
+        return button;
+    }
+
+    [Inject]
+    public CakeItemSingal m_ItemSingal { get; set; }
+
+    [Inject]
+    public GameMainController m_MainControl { get; set; }
+
+    [Inject]
+    public TabTale.Zenmenia.GameData gameData { get; set; }
+
+    private CakeControl m_CakeControl;
+
+    private Vector3 mOffset = new Vector3(-50, 50, 0);
+
+    protected override void Awake()
+    {
+        base.Awake();
+
+        m_CakeControl = FindObjectOfType<CakeControl>();
+    }
+
+    protected override void Start()
+    {
+        base.Start();
+    }
+
+    public override void InitInfo(CakeItemInfo _data)
+    {
+        base.InitInfo(_data);
+        AddLockInfo();
+    }
+
+    protected override void OnButtonClick()
+    {
+        base.OnButtonClick();
+        if (m_StateControl != null && m_StateControl.ShowRV())
+        {
+            return;
+        }
+    }
+
+    protected override void OnStartDarg()
+    {
+        if (m_StateControl != null && m_StateControl.ShowRV())
+        {
+            base.OnCCDragEnd(null);
+            return;
+        }
+
+        base.OnStartDarg();
+        SetUnSelected();
+    }
+
+    protected override void OnCCDragMove(PointerEventData eventData)
+    {
+        if (InMoveBack)
+        {
+            return;
+        }
+
+        if (!InDrag)
+        {
+            return;
+        }
+
+        if (GameMainController.SceneStaus != SceneStatus.Play)
+        {
+            return;
+        }
+
+        base .OnCCDragMove(eventData);
+        if (CurMoveType != m_DefaultDragType)
+        {
+            return;
+        }
+
+        m_Icon.transform.localPosition = mOffset;
+        if (m_CakeControl.TopIndex == m_ItemInfo.index)
+        {
+            return;
+        }
+
+        if (m_CakeControl.IsTouchTop(mOffset) == true)
+        {
+            CCSound.Play(GameAudioType.Cake_Decorate_Top);
+            gameData.AddFinishedScore(CakeCategory.Topper);
+            m_ItemSingal.Dispatch(m_ItemInfo);
+            SetSelectedButton();
+            SetUnSelected();
+
+            m_Icon.transform.localPosition = Vector3.zero;
+            base.OnCCDragEnd(eventData);
+        }
+    }
+
+    protected override void OnCCDragEnd(PointerEventData eventData)
+    {
+        if (m_DefaultDragType == CurMoveType)
+        {
+            CCSound.Play(GameAudioType.Cake_Decorate_Top);
+            m_ItemSingal.Dispatch(m_ItemInfo);
+            SetSelectedButton();
+        }
+
+        m_Icon.transform.localPosition = Vector3.zero;
+        base.OnCCDragEnd(eventData);
+    }
+
+    override public void MoveBackFinish()
+    {
+        base.MoveBackFinish();
+        if (Selected_Button == this)
+        {
+            SetSelected();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+using UnityEngine;
+using strange.extensions.context.impl;
+
+public class CakejuiceGlassCollider : MonoBehaviour
+{
+}

@@ -1,0 +1,3 @@
+public class CupCakeFrostingSingal : strange.extensions.signal.impl.Signal {
+
+}

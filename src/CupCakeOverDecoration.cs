@@ -1,0 +1,7 @@
+using UnityEngine;
+using TabTale;
+
+public class CupCakeOverDecoration : GameView
+{
+    public GameObject[] mCupCakes;
+}

@@ -1,0 +1,3 @@
+public class DrinkStrawSingal : strange.extensions.signal.impl.Signal {
+
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class PaintPicButtonState : ButtonStateControl
+{
+    protected override void UpdateLockState()
+    {
+        base.UpdateLockState();
+    }
+}

@@ -1,0 +1,6 @@
+public class SelectRecipeItemFinishedSignal : strange.extensions.signal.impl.Signal
+{
+    public SelectRecipeItemFinishedSignal() {
+        
+    }
+}
