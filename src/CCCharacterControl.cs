@@ -60,7 +60,7 @@ public class CCCharacterControl : MonoBehaviour
 		return c;
 	}
 
-    public static CCCharacterControl CreateCharacter(GameCharacterID ID ,   Transform parent)
+    public static CCCharacterControl CreateCharacter(GameCharacterID ID ,   Transform parent = null)
     {
         GameObject resultGo = CCLoad.LoadGameObject(ID.GetPrefabsName(), parent, true);
         CCCharacterControl result = resultGo.GetComponent<CCCharacterControl>();

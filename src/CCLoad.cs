@@ -16,7 +16,7 @@ public class CCLoad
     /// Always keeps the prefab's local transform, and returns only a component on the root object,
     /// not on its children.
     /// </summary>
-    public static T Load<T>(string pObjName, Transform pParent) where T : Component
+    public static T Load<T>(string pObjName, Transform pParent = null) where T : Component
     {
         GameObject gameObject = CCLoad.LoadGameObject(pObjName, pParent, true);
         return gameObject.GetComponent<T>();
@@ -36,7 +36,7 @@ public class CCLoad
         return gameObject;
     }
 
-    public static GameObject LoadGameObject(string pObjName, Transform pParent, bool defaultTrans = true)
+    public static GameObject LoadGameObject(string pObjName, Transform parent, bool isInit = true)
     {
         GameObject gameObject = Resources.Load(pObjName, typeof(GameObject)) as GameObject;
         if (gameObject == null)
@@ -47,8 +47,8 @@ public class CCLoad
         GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
         // SetParent keeps the clone's world position by default, so the prefab's local position,
         // rotation and scale are copied back to place it relative to the new parent.
-        gameObject2.transform.SetParent(pParent);
-        if (defaultTrans)
+        gameObject2.transform.SetParent(parent);
+        if (isInit)
         {
             gameObject2.transform.localPosition = gameObject.transform.localPosition;
             gameObject2.transform.localEulerAngles = gameObject.transform.localEulerAngles;

@@ -1,9 +1,6 @@
-using DataCenter;
 using UnityEngine;
 
 using TabTale;
-using Common.XmlParser;
-using Zenmenia.SaveSystem;
 
 public class CCSceneAnimationData : ISceneAnimationData
 {

@@ -80,7 +80,7 @@ public class CCSceneBase : GameView, IBackButtonListener
         //是否要添加ratesceneid
         if (!StoreData.Instance.IsCurSceneLock)
         {
-            Zenmenia.GameData.Instance.AddRateusSceneList(GameData.Instance.CurSceneID);
+            GameData.Instance.AddRateusSceneList(GameData.Instance.CurSceneID);
         }
 
 	    PlayStart();

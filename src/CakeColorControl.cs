@@ -1,7 +1,6 @@
 using UnityEngine;
 using TabTale;
 using TabTale.Zenmenia;
-using TabTale.Zenmenia.TexturePaint;
 
 public class CakeColorControl : GameView
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using TabTale.Zenmenia.TexturePaint;
 using TabTale;
 using TabTale.Zenmenia;
 

@@ -4,6 +4,39 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.UI;
+using strange.extensions.signal.impl;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using TabTale;
+using TabTale.Zenmenia;
+using strange.extensions.signal.impl;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using TabTale;
+using TabTale.Zenmenia;
+using strange.extensions.signal.impl;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+using strange.extensions.signal.impl;
+using TabTale;
+using TabTale.Zenmenia;
 
 public class CakeJuiceBlenderButton : CCDragButton
 {
@@ -84,11 +117,6 @@ public class CakeJuiceBlenderButton : CCDragButton
 		}
 	}
 }
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using UnityEngine.UI;
-using strange.extensions.signal.impl;
 
 public class CakeJuiceBlenderControl : GameView
 {
@@ -147,9 +175,6 @@ public class CakeJuiceBlenderControl : GameView
 		LeanTween.moveLocalX(m_RightUI,200,0.3f).setDestroyOnComplete(true);
 	}
 }
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 public class CakeJuiceBowl : MonoBehaviour
 {
@@ -207,9 +232,6 @@ public class CakeJuiceBowl : MonoBehaviour
 		}
 	}
 }
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 public class CakeJuiceGlassTag : MonoBehaviour 
 {
@@ -241,12 +263,6 @@ public class CakeJuiceGlassTag : MonoBehaviour
 		GetComponent<Animation>().Play ();
 	}
 }
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using TabTale;
-using TabTale.Zenmenia;
-using strange.extensions.signal.impl;
 
 public class JuiceManaualControl : GameView 
 {
@@ -350,9 +366,6 @@ public class JuiceManaualControl : GameView
 		}
 	}
 }
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
 
 public class CakeJuiceMilk : MonoBehaviour 
 {
@@ -380,12 +393,6 @@ public class CakeJuiceMilk : MonoBehaviour
 		CCSound.PlayTimedSound(GameAudioType.Cake_Milk_Pour,3.5666666f);
 	}
 }
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using TabTale;
-using TabTale.Zenmenia;
-using strange.extensions.signal.impl;
 
 public class CakeJuiceGlassControl : GameView
 {
@@ -624,13 +631,6 @@ public class CakeJuiceGlassControl : GameView
 		}
 	}
 }
-using System;
-using System.Collections;
-using System.Collections.Generic;
-using UnityEngine;
-using strange.extensions.signal.impl;
-using TabTale;
-using TabTale.Zenmenia;
 
 public class CakeJuiceEletric : GameView
 {

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using TabTale;
 using TabTale.Zenmenia;
-using TabTale.Zenmenia.TexturePaint;
 
 public class CakePattenControl : GameView
 {

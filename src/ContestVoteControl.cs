@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using TabTale;
 using TabTale.Zenmenia;
-using STallenorLib;
 
 
 public class ContestVoteControl : TabTale.GameView
@@ -30,10 +29,10 @@ public class ContestVoteControl : TabTale.GameView
     private GameObject m_Cake_Left;
     private GameObject m_Cake_Right;
 
-    [InjectAttribute]
+    [Inject]
     public NextButtonStateSingal m_NextSingal { get; set; }
 
-    [InjectAttribute]
+    [Inject]
     public GameData gameData { get; set; }
 
     public GameObject nextButton;
@@ -76,7 +75,7 @@ public class ContestVoteControl : TabTale.GameView
         nextButton.transform.localScale = Vector3.zero;
     }
 
-    [InjectAttribute]
+    [Inject]
     public GameRecordStateModel m_Record { get; set; }
 
     public void Play()

@@ -7,7 +7,6 @@
 using TabTale;
 using strange.extensions.signal.impl;
 using UnityEngine;
-using StateMachine;
 using TabTale.CommonPlugins;
 
 public class DailyGiftPopupView : CCPopupView

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 #if !UNITY_WEBPLAYER && !UNITY_WEBGL
-using Mono.Data.Sqlite;
 
 #endif
-using TinyTeam.ConfigMgr;
 using UnityEngine;
 
 public static class DressCategoryTypeExtensions
@@ -99,7 +97,7 @@ public static class DressCategoryTypeExtensions
                     return "bridgeroom_category/dressup_icon_boy_shoses";
             }
         }
-        if (_Scenetype == DressType.Bride)
+        if (_Scenetype == DressType.Bridge)
         {
             switch (category)
             {
@@ -161,7 +159,7 @@ public static class DressCategoryTypeExtensions
                     return "bridgeroom_category/dressup_icon_boy_shoses_xz";
             }
         }
-        if (_Scenetype == DressType.Bride)
+        if (_Scenetype == DressType.Bridge)
         {
             switch (category)
             {

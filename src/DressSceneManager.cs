@@ -1,4 +1,3 @@
-using Zenmenia.Tools;
 using strange.extensions.command.impl;
 using TabTale;
 using TabTale.Zenmenia;

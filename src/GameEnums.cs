@@ -131,6 +131,7 @@ public enum CakeCategory
 	CupCakeDecoration3d = 8,
 	CupCakeTopper = 9,
 	DrinkStraw = 10,
+	BackGround = 11,
 }
 
 public enum CakeColorType
@@ -156,6 +157,7 @@ public enum CakeMakeType
 {
 	Electric = 0,
 	Manual = 1,
+	Machinery = Electric,
 }
 
 /// <summary>

@@ -95,13 +95,13 @@ public class PartyBalloonButton : DecItemButton
         RemoveFinalItem(parent);
 
         string c = string.Format("Decorations/{0}_mask", CCEnum.Get(itemData.category));
-        var maskGo = CCLoad.LoadGameObject(c, parent, replaceParentHierarchy: false);
+        var maskGo = CCLoad.LoadGameObject(c, parent, isInit: false);
 
         string path = string.Format("Decorations/{0}_{1:D2}", CCEnum.Get(itemData.category), itemData.index);
-        var target = CCLoad.LoadGameObject(path, parent, replaceParentHierarchy: false);
+        var target = CCLoad.LoadGameObject(path, parent, isInit: false);
 
         string effectName = string.Format("particle_{0}_{1:D2}", CCEnum.Get(itemData.category), itemData.index);
-        var effectGo = CCLoad.LoadGameObject(effectName, parent, replaceParentHierarchy: false);
+        var effectGo = CCLoad.LoadGameObject(effectName, parent, isInit: false);
 
         var maskMove = maskGo.GetComponent<VenueMaskMove>();
         maskMove.target = target;

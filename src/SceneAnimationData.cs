@@ -1,9 +1,6 @@
 using System.Collections.Generic;
-using Common.XmlParser;
 using System.Xml.XPath;
-using Common.Structs;
 using UnityEngine;
-using DataCenter;
 
 public class SceneAnimationData : ISceneAnimationData
 {

@@ -10,7 +10,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
-using mygame;
 using TabTale;
 
 public class SceneLockManager : CCPopupView

@@ -13,6 +13,6 @@ public class TallenorCharacterRecordData
 
 	public string ToJsonString()
 	{
-		return JsonMapper.ToJson(this, false);
+		return JsonMapper.ToJson(this);
 	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using TabTale;
-using STallenorLib;
 
 public class VoteProcessControl : MonoBehaviour {
 

@@ -7,7 +7,6 @@
 namespace RenreRia.EmbeddedAdvertising {
 	using UnityEngine;
 	using System.Collections;
-	using Media;
 
 	internal class TallenorAdDownloadManager {
 		public TallenorAdDownloadManager() {

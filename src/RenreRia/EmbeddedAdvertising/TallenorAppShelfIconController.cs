@@ -11,7 +11,6 @@ namespace RenreRia.EmbeddedAdvertising
 	using System;
 	using System.Collections;
 	using TabTale;
-	using Media;
 	
 	public class TallenorAppShelfIconController : GameView
 	{

@@ -1,0 +1,58 @@
+// Stand-in for Unity's Input: mouse, touches and keys that the host/tests set through EngineHost; Down/Up are edges between frames.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input
+	{
+		internal static readonly bool[] s_NextButtons = new bool[3];
+		static bool[] s_Buttons = new bool[3], s_PrevButtons = new bool[3];
+		internal static readonly HashSet<KeyCode> s_NextKeys = new HashSet<KeyCode>();
+		static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PrevKeys = new HashSet<KeyCode>();
+		internal static Touch[] s_NextTouches = new Touch[0];
+
+		public static Vector3 mousePosition { get; set; }
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static Touch[] touches { get; private set; } = new Touch[0];
+		public static int touchCount => touches.Length;
+		public static Touch GetTouch(int index) => touches[index];
+
+		public static bool GetMouseButton(int button) => s_Buttons[button];
+		public static bool GetMouseButtonDown(int button) => s_Buttons[button] && !s_PrevButtons[button];
+		public static bool GetMouseButtonUp(int button) => !s_Buttons[button] && s_PrevButtons[button];
+		public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
+		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key) && !s_PrevKeys.Contains(key);
+		public static bool GetKeyUp(KeyCode key) => !s_Keys.Contains(key) && s_PrevKeys.Contains(key);
+
+		internal static void NextFrame()
+		{
+			s_PrevButtons = s_Buttons;
+			s_Buttons = (bool[])s_NextButtons.Clone();
+			s_PrevKeys = s_Keys;
+			s_Keys = new HashSet<KeyCode>(s_NextKeys);
+			touches = s_NextTouches;
+		}
+		internal static void Reset()
+		{
+			System.Array.Clear(s_NextButtons);
+			s_NextKeys.Clear();
+			s_NextTouches = new Touch[0];
+			mousePosition = Vector3.zero;
+			NextFrame();
+			NextFrame();
+		}
+	}
+}
