@@ -30,6 +30,9 @@ namespace strange.extensions.command.impl
 		readonly InjectionBinder injectionBinder;
 		readonly Dictionary<Type, CommandBinding> bindings = new Dictionary<Type, CommandBinding>();
 
+		/// <summary>Told of each command just before it executes (the Player prints it).</summary>
+		public static Action<Command> Executing;
+
 		public CommandBinder(InjectionBinder injectionBinder) { this.injectionBinder = injectionBinder; }
 
 		public CommandBinding Bind<S>() where S : IBaseSignal { return Bind(typeof(S)); }
@@ -62,6 +65,7 @@ namespace strange.extensions.command.impl
 						if (!used[i] && types[i] == type) { used[i] = true; return (true, args[i]); }
 					return (false, null);
 				});
+				Executing?.Invoke(cmd);
 				cmd.Execute();
 				if (cmd.failed) break;
 			}

@@ -40,8 +40,12 @@ namespace strange.extensions.signal.impl
 		public abstract Type[] GetTypes();
 		protected abstract void Invoke(Delegate listener, object[] args);
 
+		/// <summary>Told of each dispatch (the Player prints it).</summary>
+		public static Action<IBaseSignal> Dispatched;
+
 		public void Dispatch(object[] args)
 		{
+			Dispatched?.Invoke(this);
 			foreach (Entry e in entries.ToArray())
 			{
 				if (!entries.Contains(e)) continue;

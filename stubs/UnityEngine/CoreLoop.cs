@@ -12,6 +12,8 @@ namespace UnityEngine
 		public static float FixedTimeStep { get; set; } = 1f / 30f;
 		public static Dictionary<string, Action> Scenes { get; } = new Dictionary<string, Action>();
 		public static Action<string> Output { get; set; } = Console.WriteLine;
+		/// <summary>Told of each behaviour just before its Start runs (the Player prints it).</summary>
+		public static Action<MonoBehaviour> Started { get; set; }
 		public static NetworkReachability? Reachability { get; set; }
 
 		public static void SetMouse(Vector3 position, bool leftButtonHeld) { Input.mousePosition = position; Input.s_NextButtons[0] = leftButtonHeld; }
@@ -103,7 +105,7 @@ namespace UnityEngine
 			for (int i = 0; i < s_Behaviours.Count; i++)
 			{
 				var b = s_Behaviours[i];
-				if (!b.m_Destroyed && b.m_OnEnableCalled && !b.m_Started) { b.m_Started = true; Call(b, "Start"); }
+				if (!b.m_Destroyed && b.m_OnEnableCalled && !b.m_Started) { b.m_Started = true; Started?.Invoke(b); Call(b, "Start"); }
 			}
 		}
 		static void ForEach(string message)
