@@ -108,7 +108,7 @@ public class AlbumPopup : CCPopupView {
 					this.m_PhotoImages[i%4].gameObject.SetActive(false);
 					continue;
 				}
-				string str = paths[i];
+				string str = paths[i] + ".png";
 				if(System.IO.File.Exists(str))
 				{
 					m_PhotoImages[i%4].sprite = CCTool.GetSprite(str);

@@ -22,7 +22,7 @@ public static class TestHost
 		DataFolder = dataFolder ?? Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
 		EngineHost.SetDataFolders(Path.Combine(DataFolder, "persistent"), Path.Combine(DataFolder, "cache"));
 		Scenes.Fill();
-		GameApplication.Boot(new GameMainContext());
+		Scenes.Boot();
 		if (scene != null)
 		{
 			Application.LoadLevel(scene);

@@ -28,7 +28,7 @@ public static class Program
 		CommandBinder.Executing = c => Console.WriteLine("Command: " + c.GetType().Name);
 
 		Scenes.Fill();
-		GameApplication.Boot(new GameMainContext());
+		Scenes.Boot();
 		Application.LoadLevel(scene);
 		EngineHost.RunFrames(frames);
 		Console.WriteLine("Ran " + frames + " frames of " + scene + ", game time " + Time.time.ToString("0.00") + " s");
@@ -37,12 +37,32 @@ public static class Program
 }
 
 /// <summary>
-/// The scene list: what each scene file would hold at its root. Every scene has the main camera, the UI
-/// camera and canvas, an event system and the GameMainController with its screen mask and gestures;
-/// then the scene's own root components.
+/// The scene list: what each scene file would hold at its root (the main camera, the UI camera and
+/// canvas, an event system, then the scene's own root components), and the game's root that the first
+/// scene holds and keeps across scenes: the GameMainController with its screen mask, gestures, gesture
+/// signal dispatcher and GameSignal (the made cakes are kept under it from scene to scene).
 /// </summary>
 public static class Scenes
 {
+	/// <summary>Boots the SDK root with the game's context, then makes the game's root.</summary>
+	public static void Boot()
+	{
+		GameApplication.Boot(new GameMainContext());
+		var main = new GameObject("GameMainController");
+		UnityEngine.Object.DontDestroyOnLoad(main);
+		var mask = new GameObject("ScreenMask");
+		mask.transform.SetParent(main.transform, false);
+		mask.SetActive(false);
+		var maskControl = main.AddComponent<ScreenMaskControl>();
+		SetField(maskControl, "m_ScreenMask", mask);
+		var gestures = main.AddComponent<FingerGestures>();
+		main.AddComponent<GestureSignalDispatcher>();
+		main.AddComponent<GameSignal>();
+		var controller = main.AddComponent<GameMainController>();
+		SetField(controller, "m_FingerGestures", gestures);
+		SetField(controller, "m_ScreenMask", maskControl);
+	}
+
 	public static void Fill()
 	{
 		Add("CoverPage", typeof(GameCoverPageManager));
@@ -73,16 +93,6 @@ public static class Scenes
 			new GameObject("Canvas", typeof(RectTransform), typeof(Canvas)).transform.SetParent(uiCamera.transform, false);
 			new GameObject("Canvas_UI", typeof(RectTransform), typeof(Canvas)).tag = "Canvas_UI";
 			new GameObject("EventSystem", typeof(EventSystem));
-
-			var main = new GameObject("GameMainController");
-			var mask = new GameObject("ScreenMask");
-			mask.transform.SetParent(main.transform, false);
-			mask.SetActive(false);
-			SetField(main.AddComponent<ScreenMaskControl>(), "m_ScreenMask", mask);
-			var gestures = main.AddComponent<FingerGestures>();
-			main.AddComponent<GestureSignalDispatcher>();
-			SetField(main.AddComponent<GameMainController>(), "m_FingerGestures", gestures);
-
 			foreach (Type root in roots)
 			{
 				new GameObject(root.Name, root);

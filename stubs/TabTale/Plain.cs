@@ -77,8 +77,8 @@ namespace TabTale
 	public class RequestRestoreSignal : Signal { }
 	public class PurchasesRestoredSignal : Signal<bool> { }
 
-	public enum PurchaseIAPResultCode { PURCHASE_SUCCESS, PURCHASE_FAILED }
-	public enum BillerErrors { TABTALE_BILLING_NONE, TABTALE_BILLING_UNAVAILABLE }
+	public enum PurchaseIAPResultCode { PURCHASE_SUCCESS }
+	public enum BillerErrors { TABTALE_BILLING_NONE }
 
 	public static class PurchaseResultType
 	{
@@ -91,7 +91,6 @@ namespace TabTale
 	{
 		bool IsPurchased(string iapId);
 		bool RestorePurchases();
-		PurchaseIAPResult Purchase(string iapId);
 	}
 
 	public class BillingService : IBillingService
@@ -102,12 +101,6 @@ namespace TabTale
 		{
 			Debug.Log("Billing: no store, nothing restored");
 			return false;
-		}
-
-		public PurchaseIAPResult Purchase(string iapId)
-		{
-			Debug.Log("Billing: no store, " + iapId + " not purchased");
-			return new PurchaseIAPResult(new InAppPurchasableItem { id = iapId }, PurchaseIAPResultCode.PURCHASE_FAILED, BillerErrors.TABTALE_BILLING_UNAVAILABLE);
 		}
 	}
 }

@@ -4,6 +4,7 @@ using UnityEngine;
 
 public static class TurboSlice
 {
+	[System.Serializable]
 	public class InfillConfiguration
 	{
 		public Material material;

@@ -54,12 +54,18 @@ namespace UnityEngine
 			RunInvokes();
 			RunCoroutines(UpdatePhase);
 			ForEach("LateUpdate");
+			RunDestroys(); // Unity destroys after the Update loop, before rendering and end-of-frame coroutines
 			RunCoroutines(EndOfFramePhase);
-			for (int i = 0; i < s_PendingDestroy.Count; i++)
-				if (s_PendingDestroy[i].due <= Time.time) { var o = s_PendingDestroy[i].obj; s_PendingDestroy.RemoveAt(i--); DestroyNow(o); }
+			RunDestroys();
 			s_Coroutines.RemoveAll(c => c.m_Done);
 			s_Behaviours.RemoveAll(b => b.m_Destroyed);
 			s_Objects.RemoveAll(g => g.m_Destroyed);
+		}
+
+		static void RunDestroys()
+		{
+			for (int i = 0; i < s_PendingDestroy.Count; i++)
+				if (s_PendingDestroy[i].due <= Time.time) { var o = s_PendingDestroy[i].obj; s_PendingDestroy.RemoveAt(i--); DestroyNow(o); }
 		}
 
 		public static void Reset()
