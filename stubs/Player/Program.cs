@@ -44,7 +44,7 @@ public static class Program
 /// </summary>
 public static class Scenes
 {
-	/// <summary>Boots the SDK root with the game's context, then makes the game's root.</summary>
+	/// <summary>Boots the SDK root with the game's context, then makes the game's root and starts it.</summary>
 	public static void Boot()
 	{
 		GameApplication.Boot(new GameMainContext());
@@ -61,6 +61,8 @@ public static class Scenes
 		var controller = main.AddComponent<GameMainController>();
 		SetField(controller, "m_FingerGestures", gestures);
 		SetField(controller, "m_ScreenMask", maskControl);
+		// One frame, as the first scene holding the root would run, so it has started before any scene loads.
+		EngineHost.Step();
 	}
 
 	public static void Fill()
