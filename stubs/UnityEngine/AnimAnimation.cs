@@ -62,7 +62,6 @@ namespace UnityEngine
 			s.Start(Time.time);
 			return true;
 		}
-		public void CrossFade(string name, float fadeLength = 0.3f) => Play(name);
 		public AnimationState PlayQueued(string name, QueueMode queue = QueueMode.CompleteOthers)
 		{
 			AnimationState s = this[name];
@@ -93,8 +92,6 @@ namespace UnityEngine
 		public void SetTrigger(string name) => parameters[name] = true;
 		public void SetBool(string name, bool v) => parameters[name] = v;
 		public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
-		public void SetInteger(string name, int v) => parameters[name] = v;
-		public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
 		public void SetFloat(string name, float v) => parameters[name] = v;
 		public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
 	}

@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		float startedAt; bool playing;
 		public AudioClip clip { get; set; }
-		public float volume { get; set; } = 1f;
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
@@ -19,6 +18,5 @@ namespace UnityEngine
 		public void Play() { playing = clip != null; startedAt = Time.time; }
 		public void Stop() { playing = false; }
 		public void Pause() { playing = false; }
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 	}
 }

@@ -46,7 +46,6 @@ namespace UnityEngine
 	{
 		internal bool m_Awoken, m_Started, m_OnEnableCalled;
 
-		public static void print(object message) => Debug.Log(message);
 
 		public Coroutine StartCoroutine(IEnumerator routine) => EngineHost.StartCoroutine(this, routine, null);
 		public Coroutine StartCoroutine(string methodName) => StartCoroutine(methodName, null);

@@ -5,7 +5,6 @@ namespace UnityEngine
 {
 	public static class Debug
 	{
-		public static bool isDebugBuild => true;
 		static void Write(string prefix, object message) => EngineHost.Output?.Invoke(prefix + (message ?? "Null"));
 
 		public static void Log(object message) => Write("", message);
@@ -16,9 +15,6 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) => Write("Error: ", message);
 		public static void LogException(Exception exception) => Write("Exception: ", exception);
 		public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
-		public static void LogFormat(string format, params object[] args) => Write("", string.Format(format, args));
-		public static void LogWarningFormat(string format, params object[] args) => Write("Warning: ", string.Format(format, args));
-		public static void LogErrorFormat(string format, params object[] args) => Write("Error: ", string.Format(format, args));
 		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }

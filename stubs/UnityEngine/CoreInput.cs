@@ -10,9 +10,7 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
@@ -25,7 +23,6 @@ namespace UnityEngine
 		internal static Touch[] s_NextTouches = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
-		public static bool multiTouchEnabled { get; set; } = true;
 		public static Touch[] touches { get; private set; } = new Touch[0];
 		public static int touchCount => touches.Length;
 		public static Touch GetTouch(int index) => touches[index];
@@ -33,9 +30,7 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) => s_Buttons[button];
 		public static bool GetMouseButtonDown(int button) => s_Buttons[button] && !s_PrevButtons[button];
 		public static bool GetMouseButtonUp(int button) => !s_Buttons[button] && s_PrevButtons[button];
-		public static bool GetKey(KeyCode key) => s_Keys.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key) && !s_PrevKeys.Contains(key);
-		public static bool GetKeyUp(KeyCode key) => !s_Keys.Contains(key) && s_PrevKeys.Contains(key);
 
 		internal static void NextFrame()
 		{

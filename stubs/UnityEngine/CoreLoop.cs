@@ -17,7 +17,6 @@ namespace UnityEngine
 		public static NetworkReachability? Reachability { get; set; }
 
 		public static void SetMouse(Vector3 position, bool leftButtonHeld) { Input.mousePosition = position; Input.s_NextButtons[0] = leftButtonHeld; }
-		public static void SetMouseButton(int button, bool held) => Input.s_NextButtons[button] = held;
 		public static void SetKey(KeyCode key, bool held) { if (held) Input.s_NextKeys.Add(key); else Input.s_NextKeys.Remove(key); }
 		public static void SetTouches(params Touch[] touches) => Input.s_NextTouches = touches ?? new Touch[0];
 

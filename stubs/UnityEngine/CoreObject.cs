@@ -12,7 +12,6 @@ namespace UnityEngine
 		string m_Name;
 
 		public virtual string name { get => m_Name; set => m_Name = value; }
-		public int GetInstanceID() => m_Id;
 		public override string ToString() => m_Destroyed ? "null" : $"{name} ({GetType().FullName})";
 		public override bool Equals(object o) => o is Object x ? this == x : o == null && m_Destroyed;
 		public override int GetHashCode() => m_Id;

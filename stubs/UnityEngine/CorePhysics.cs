@@ -92,7 +92,6 @@ namespace UnityEngine
 	{
 		public bool isKinematic { get; set; }
 		public bool useGravity { get; set; } = true;
-		public float mass { get; set; } = 1f;
 		public Vector3 velocity { get; set; }
 		public Vector3 angularVelocity { get; set; }
 		public RigidbodyConstraints constraints { get; set; }

@@ -99,9 +99,7 @@ namespace UnityEngine
 		public Plane(Vector3 inNormal, float d) { n = inNormal.normalized; dist = d; }
 		public Vector3 normal { get => n; set => n = value; }
 		public float distance { get => dist; set => dist = value; }
-		public void SetNormalAndPosition(Vector3 inNormal, Vector3 inPoint) { this = new Plane(inNormal, inPoint); }
 		public float GetDistanceToPoint(Vector3 p) => Vector3.Dot(n, p) + dist;
-		public bool GetSide(Vector3 p) => GetDistanceToPoint(p) > 0;
 		public bool Raycast(Ray ray, out float enter)
 		{
 			float vd = Vector3.Dot(ray.direction, n), nd = -Vector3.Dot(ray.origin, n) - dist;

@@ -23,7 +23,6 @@ namespace UnityEngine
 		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
 		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		T Get<T>(string key, T fallback) => props.TryGetValue(key, out object v) && v is T t ? t : fallback;
-		public bool HasProperty(string name) => props.ContainsKey(name) || name == "_Color" || name == "_MainTex";
 		public void SetColor(string name, Color c) => props[name] = c;
 		public Color GetColor(string name) => Get(name, name == "_Color" ? Color.white : Color.clear);
 		public void SetTexture(string name, Texture t) => props[name] = t;
