@@ -374,6 +374,7 @@ public class CakeSceneManager : CCSceneBase
                 m_StepSingal.Dispatch(1);
                 break;
             case CakeCategory.Cream:
+            case CakeCategory.Ribbon:
                 m_StepSingal.Dispatch(2);
                 break;
             case CakeCategory.Topper:

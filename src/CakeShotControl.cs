@@ -66,7 +66,7 @@ public class CakeShotControl : CCPopupView
         string tPath = Application.persistentDataPath + "/" + gameData.CurSceneID.GetSceneName() + "_" + shotName + "_"
             + CCTool.GetTime();
 
-        mTempScreenShot = tPath;
+        mTempScreenShot = tPath + ".png";
 
         File.WriteAllBytes(tPath + ".png", bytes);
 		

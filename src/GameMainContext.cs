@@ -26,6 +26,7 @@ public class GameMainContext : GameContext
 		commandBinder.Bind<GameUITouchDownAnimationSignal>().To<GameUITouchDownAnimationCommand>();
 		commandBinder.Bind<GameUITouchUpAnimationSignal>().To<GameUITouchUpAnimationCommand>();
 		commandBinder.Bind<GameShowSelectPicSignal>().To<GameShowSelectPicCommand>();
+		commandBinder.Bind<SaveImageSignal>().To<SaveImageCommand>();
 
 		injectionBinder.Bind<GameRecordStateModel>().ToSingleton();
 		injectionBinder.Bind<GameData>().ToValue(GameData.Instance);

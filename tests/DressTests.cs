@@ -191,11 +191,11 @@ public class DressTests
 	}
 
 	/// <summary>Opens the Dress scene with its character and UI, and waits for the first category's list.</summary>
-	static List<DressItemButton> StartDress()
+	static List<DressItemButton> StartDress(string dataFolder = null, params CCDressItemData[] worn)
 	{
-		TestHost.Start("Dress", 0);
+		TestHost.Start("Dress", 0, dataFolder);
 		T3Kit.CharacterPrefabs();
-		T3Kit.DressPrefabs();
+		T3Kit.DressPrefabs(worn);
 		DressUIControl ui = null;
 		T3Kit.InScene("Dress", () => ui = DressUI(UnityEngine.Object.FindObjectOfType<DressSceneManager>()));
 		T3Kit.RunFrames(30);
@@ -229,6 +229,23 @@ public class DressTests
 		Assert.False(Girl.Dress.HadDressItem(DressCategory.Dress) || first.InSelected);
 		Assert.Equal(Item(DressCategory.Top, 1), Girl.Dress.GetDressItem(DressCategory.Top));
 		Assert.Equal(Item(DressCategory.Bottom, 1), Girl.Dress.GetDressItem(DressCategory.Bottom));
+	}
+
+	// The outfit saved as it is put on is worn again after a scene change and after a restart.
+	[Fact]
+	public void TheSavedOutfitIsWornAgainAfterASceneChangeAndARestart()
+	{
+		DressItemButton first = StartDress()[0];
+		T3Kit.DressPrefabs(first.ItemData);
+		first.OnPointerClick(null);
+		Application.LoadLevel("Map");
+		T3Kit.RunFrames(2);
+		Application.LoadLevel("Dress");
+		T3Kit.RunFrames(30);
+		Assert.Equal(first.ItemData, Girl.Dress.GetDressItem(DressCategory.Dress));
+
+		StartDress(TestHost.DataFolder, first.ItemData);
+		Assert.Equal(first.ItemData, Girl.Dress.GetDressItem(DressCategory.Dress));
 	}
 
 	[Fact]

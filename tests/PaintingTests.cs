@@ -123,19 +123,13 @@ public class PaintingTests
 	}
 
 	[Fact]
-	public void SavingAPaintingWritesTheScreenCaptureAndSendsItsPathToBeSaved()
+	public void SavingAPaintingWritesTheScreenCaptureAndSavesItToTheGallery()
 	{
 		StartPainting(0);
 		var photo = T3Kit.Ui<Image>("Photo");
 		GameObject popup = T3Kit.Prefab("SavePaintPopup", typeof(SavePaintPopup));
 		T3Kit.Set(popup.GetComponent<SavePaintPopup>(), "m_Photo", photo);
 		T3Kit.Ui<CCButton>("Save", popup).ButtonID = GameButtonID.Photo_SavePhoto;
-		string saved = null;
-		TestHost.Get<SaveImageSignal>().AddListener((path, done) =>
-		{
-			saved = path;
-			done(true);
-		});
 		TestHost.Get<GameMainController>().ShowPopup("SavePaintPopup");
 		T3Kit.RunFrames(15);
 		Assert.Equal(1024, photo.sprite.texture.width);
@@ -143,7 +137,8 @@ public class PaintingTests
 		Object.FindObjectOfType<SavePaintPopup>().GetComponentInChildren<CCButton>().OnPointerClick(null);
 		T3Kit.RunFrames(30);
 
-		Assert.StartsWith(Application.temporaryCachePath + "/shot_", saved);
+		string saved = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "gallery")));
+		Assert.StartsWith("shot_", Path.GetFileName(saved));
 		var file = new Texture2D(2, 2);
 		Assert.True(file.LoadImage(File.ReadAllBytes(saved)));
 		Assert.Equal((1024, 768), (file.width, file.height));

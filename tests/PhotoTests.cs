@@ -43,10 +43,11 @@ public class PhotoTests
 		return renderer;
 	}
 
-	/// <summary>The album as its scene file holds it: page, arrows, book and turning-page photos, detail view.</summary>
+	/// <summary>The map's cook book as its scene file holds it: page, arrows, book and turning-page photos, detail view.</summary>
 	static AlbumControl Album()
 	{
-		var album = Object.FindObjectOfType<AlbumControl>();
+		var album = new GameObject("CakeAlbum", typeof(AlbumControl)).GetComponent<AlbumControl>();
+		T3Kit.Set(Object.FindObjectOfType<MapSceneManager>(), "mCakeAlbum", album.gameObject);
 		GameObject root = album.gameObject;
 		T3Kit.Set(album, "mAlbumPage", T3Kit.Child(root, "Page", typeof(Animation)));
 		T3Kit.Set(album, "mNextBtn", T3Kit.Ui<CCButton>("Next", root));
@@ -63,9 +64,9 @@ public class PhotoTests
 
 	static AlbumControl OpenAlbum()
 	{
-		TestHost.Restart("Photo", 0);
+		TestHost.Restart("Map", 0);
 		AlbumControl album = null;
-		T3Kit.InScene("Photo", () => album = Album());
+		T3Kit.InScene("Map", () => album = Album());
 		T3Kit.RunFrames(2);
 		album.InitPic();
 		album.ShowBtn = true;
@@ -104,18 +105,13 @@ public class PhotoTests
 		Assert.Equal((4, Shade(1)), (detail.width, (Color32)detail.GetPixel(0, 0)));
 		Assert.True(album.albumShield.activeSelf);
 
-		string saved = null;
-		TestHost.Get<SaveImageSignal>().AddListener((path, done) =>
-		{
-			saved = path;
-			done(true);
-		});
 		album.SaveImageEvent();
 		T3Kit.RunFrames(20);
+		string saved = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "gallery")));
 		var copy = new Texture2D(2, 2);
 		Assert.True(copy.LoadImage(File.ReadAllBytes(saved)));
 		Assert.Equal((4, Shade(1)), (copy.width, (Color32)copy.GetPixel(0, 0)));
-		Assert.StartsWith(Application.temporaryCachePath + "/shot_", saved);
+		Assert.StartsWith("shot_", Path.GetFileName(saved));
 		Assert.False(album.albumShield.activeSelf);
 		Assert.Null(album.detailImage.texture);
 	}
@@ -123,18 +119,20 @@ public class PhotoTests
 	[Fact]
 	public void WithNoWebcamThereIsNothingToSwitchAndThePreviewFillsTheScreenShapedCanvas()
 	{
-		TestHost.Start("Photo", 0);
+		TestHost.Start("BirthdayCake", 0);
 		PhotoCameraControl camera = null;
 		RawImage preview = null;
-		T3Kit.InScene("Photo", () =>
+		T3Kit.InScene("BirthdayCake", () =>
 		{
-			camera = Object.FindObjectOfType<PhotoCameraControl>();
+			camera = T3Kit.Child(null, "PhotoCamera", typeof(PhotoCameraControl)).GetComponent<PhotoCameraControl>();
+			T3Kit.Set(Object.FindObjectOfType<CakeSceneManager>(), "mCameraControl", camera);
 			var canvas = T3Kit.Ui<CanvasScaler>("Canvas");
 			canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(1024, 768);
 			T3Kit.Set(camera, "m_CanvasScaler", canvas);
 			T3Kit.Set(camera, "m_selfImage", preview = T3Kit.Ui<RawImage>("Preview"));
 		});
 		T3Kit.RunFrames(2);
+		camera.gameObject.SetActive(true);
 		camera.Init();
 		T3Kit.RunFrames(2);
 
@@ -142,5 +140,29 @@ public class PhotoTests
 		Assert.False(camera.GetSwitchEnable());
 		Assert.Equal(new Vector2(513, 385), preview.rectTransform.offsetMax);
 		Assert.Equal(new Vector2(-513, -385), preview.rectTransform.offsetMin);
+	}
+
+	// The cake scenes' photo: the shot is written with its small copy and kept in the record; Download saves it to the gallery.
+	[Fact]
+	public void TheCakeShotIsKeptInTheRecordAndItsDownloadSavesItToTheGallery()
+	{
+		TestHost.Start("BirthdayCake", 1);
+		GameData.Instance.CurSceneID = GameSceneID.BirthdayCake;
+		GameObject popup = T3Kit.Prefab("Cake_Shot", typeof(CakeShotControl));
+		T3Kit.Set(popup.GetComponent<CakeShotControl>(), "mRotationParent", T3Kit.Child(popup, "Rotation"));
+		T3Kit.Set(popup.GetComponent<CakeShotControl>(), "mPhotoFinishTrans", T3Kit.Child(popup, "Finish").transform);
+		T3Kit.Set(popup.GetComponent<CakeShotControl>(), "m_Picture", T3Kit.Ui<Image>("Picture", popup));
+		T3Kit.Set(popup.GetComponent<CakeShotControl>(), "m_Particle", T3Kit.Ui<ParticleSystem>("Particle", popup));
+		T3Kit.Ui<CCButton>("Download", popup).ButtonID = GameButtonID.Download;
+		GameMainController.Instance.ShowPopup("Cake_Shot");
+		T3Kit.RunFrames(5);
+		string shot = Assert.Single(TestHost.Get<GameRecordStateModel>().getCakePhotoPaths());
+		Assert.True(File.Exists(shot + ".png") && File.Exists(shot + "_small.png"));
+
+		Object.FindObjectOfType<CakeShotControl>().GetComponentInChildren<CCButton>().OnPointerClick(null);
+		T3Kit.RunFrames(30);
+		string saved = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "gallery")));
+		Assert.Equal(File.ReadAllBytes(shot + ".png"), File.ReadAllBytes(saved));
+		Assert.Null(Object.FindObjectOfType<CakeShotControl>());
 	}
 }

@@ -40,7 +40,10 @@ public static class Program
 /// The scene list: what each scene file would hold at its root (the main camera, the UI camera and
 /// canvas, an event system, then the scene's own root components), and the game's root that the first
 /// scene holds and keeps across scenes: the GameMainController with its screen mask, gestures, gesture
-/// signal dispatcher and GameSignal (the made cakes are kept under it from scene to scene).
+/// signal dispatcher, GameSignal and the character manager (the made cakes and the girl in her saved outfit
+/// are kept under it from scene to scene). The Photo booth scene's own code is not in the source, and the
+/// parts it shows are held elsewhere (the album by the map, the photo camera by the cake scenes), so it
+/// holds no root of the game's own.
 /// </summary>
 public static class Scenes
 {
@@ -58,6 +61,7 @@ public static class Scenes
 		var gestures = main.AddComponent<FingerGestures>();
 		main.AddComponent<GestureSignalDispatcher>();
 		main.AddComponent<GameSignal>();
+		main.AddComponent<CCCharacterManager>();
 		var controller = main.AddComponent<GameMainController>();
 		SetField(controller, "m_FingerGestures", gestures);
 		SetField(controller, "m_ScreenMask", maskControl);
@@ -70,7 +74,7 @@ public static class Scenes
 		Add("CoverPage", typeof(GameCoverPageManager));
 		Add("Map", typeof(MapSceneManager));
 		Add("Dress", typeof(DressSceneManager));
-		Add("Photo", typeof(PhotoCameraControl), typeof(AlbumControl));
+		Add("Photo");
 		Add("Contest", typeof(VoteSceneManager));
 		Add("Party", typeof(PartySceneManager));
 		Add("BirthdayCake", typeof(CakeSceneManager));
