@@ -61,12 +61,6 @@ namespace UnityEngine
 		public void Apply() { }
 		public void Apply(bool updateMipmaps) { }
 		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int width, int height) => Resize(width, height, format, false);
-		public bool Resize(int width, int height, TextureFormat fmt, bool mipmap)
-		{
-			w = width; h = height; format = fmt; pixels = new Color32[w * h];
-			return true;
-		}
 		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps = true)
 		{
 			RenderTexture rt = RenderTexture.active;

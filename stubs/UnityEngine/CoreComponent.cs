@@ -66,7 +66,5 @@ namespace UnityEngine
 		public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineHost.s_Invokes.Add(new EngineHost.Invocation { owner = this, method = methodName, due = Time.time + time, repeat = repeatRate });
 		public void CancelInvoke() => EngineHost.s_Invokes.RemoveAll(i => i.owner == this);
 		public void CancelInvoke(string methodName) => EngineHost.s_Invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking() => EngineHost.s_Invokes.Any(i => i.owner == this);
-		public bool IsInvoking(string methodName) => EngineHost.s_Invokes.Any(i => i.owner == this && i.method == methodName);
 	}
 }

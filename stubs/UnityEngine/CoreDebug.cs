@@ -1,4 +1,4 @@
-// Stand-in for Unity's Debug: log lines go to EngineHost.Output; drawing calls do nothing.
+// Stand-in for Unity's Debug: log lines go to EngineHost.Output.
 using System;
 
 namespace UnityEngine
@@ -15,11 +15,5 @@ namespace UnityEngine
 		public static void LogError(object message, Object context) => Write("Error: ", message);
 		public static void LogException(Exception exception) => Write("Exception: ", exception);
 		public static void LogException(Exception exception, Object context) => Write("Exception: ", exception);
-		public static void DrawLine(Vector3 start, Vector3 end) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color, float duration) { }
 	}
 }

@@ -1,4 +1,4 @@
-// Stand-in for Unity's Input: mouse, touches and keys that the host/tests set through EngineHost; Down/Up are edges between frames.
+// Stand-in for Unity's Input: mouse and keys that the host/tests set through EngineHost (no touches); Down/Up are edges between frames.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -20,10 +20,9 @@ namespace UnityEngine
 		static bool[] s_Buttons = new bool[3], s_PrevButtons = new bool[3];
 		internal static readonly HashSet<KeyCode> s_NextKeys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PrevKeys = new HashSet<KeyCode>();
-		internal static Touch[] s_NextTouches = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
-		public static Touch[] touches { get; private set; } = new Touch[0];
+		public static Touch[] touches { get; } = new Touch[0];
 		public static int touchCount => touches.Length;
 		public static Touch GetTouch(int index) => touches[index];
 
@@ -38,13 +37,11 @@ namespace UnityEngine
 			s_Buttons = (bool[])s_NextButtons.Clone();
 			s_PrevKeys = s_Keys;
 			s_Keys = new HashSet<KeyCode>(s_NextKeys);
-			touches = s_NextTouches;
 		}
 		internal static void Reset()
 		{
 			System.Array.Clear(s_NextButtons);
 			s_NextKeys.Clear();
-			s_NextTouches = new Touch[0];
 			mousePosition = Vector3.zero;
 			NextFrame();
 			NextFrame();

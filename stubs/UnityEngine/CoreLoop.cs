@@ -18,7 +18,6 @@ namespace UnityEngine
 
 		public static void SetMouse(Vector3 position, bool leftButtonHeld) { Input.mousePosition = position; Input.s_NextButtons[0] = leftButtonHeld; }
 		public static void SetKey(KeyCode key, bool held) { if (held) Input.s_NextKeys.Add(key); else Input.s_NextKeys.Remove(key); }
-		public static void SetTouches(params Touch[] touches) => Input.s_NextTouches = touches ?? new Touch[0];
 
 		internal static readonly List<GameObject> s_Objects = new List<GameObject>();
 		internal static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();

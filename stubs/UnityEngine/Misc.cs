@@ -41,9 +41,8 @@ namespace UnityEngine
 
 namespace UnityEngine.Assertions
 {
-	// The game only names this namespace in a using line; Unity's Assert class is its one type.
+	// The game only names this namespace in a using line; an empty Assert (Unity's one type here) keeps the namespace existing.
 	public static class Assert
 	{
-		public static void IsTrue(bool condition) { if (!condition) Debug.LogError("Assertion failed"); }
 	}
 }
