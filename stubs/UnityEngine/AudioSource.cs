@@ -9,14 +9,35 @@ namespace UnityEngine
 
 	public class AudioSource : Behaviour
 	{
-		float startedAt; bool playing;
+		float startedAt;
+		bool playing;
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
-		public bool isPlaying => playing && clip != null && (loop || Time.time - startedAt < clip.length);
-		public void Play() { playing = clip != null; startedAt = Time.time; }
-		public void Stop() { playing = false; }
-		public void Pause() { playing = false; }
+
+		public bool isPlaying
+		{
+			get
+			{
+				return playing && clip != null && (loop || Time.time - startedAt < clip.length);
+			}
+		}
+
+		public void Play()
+		{
+			playing = clip != null;
+			startedAt = Time.time;
+		}
+
+		public void Stop()
+		{
+			playing = false;
+		}
+
+		public void Pause()
+		{
+			playing = false;
+		}
 	}
 }

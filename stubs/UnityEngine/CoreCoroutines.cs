@@ -4,7 +4,9 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class YieldInstruction { }
+	public class YieldInstruction
+	{
+	}
 
 	public sealed class Coroutine : YieldInstruction
 	{
@@ -21,14 +23,37 @@ namespace UnityEngine
 	public sealed class WaitForSeconds : YieldInstruction
 	{
 		internal readonly float m_Seconds;
-		public WaitForSeconds(float seconds) { m_Seconds = seconds; }
+
+		public WaitForSeconds(float seconds)
+		{
+			m_Seconds = seconds;
+		}
 	}
-	public sealed class WaitForEndOfFrame : YieldInstruction { }
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
+
+	public sealed class WaitForEndOfFrame : YieldInstruction
+	{
+	}
+
+	public sealed class WaitForFixedUpdate : YieldInstruction
+	{
+	}
 
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone => true;
-		public float progress => 1f;
+		public bool isDone
+		{
+			get
+			{
+				return true;
+			}
+		}
+
+		public float progress
+		{
+			get
+			{
+				return 1f;
+			}
+		}
 	}
 }

@@ -4,7 +4,10 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase
+	{
+		Began, Moved, Stationary, Ended, Canceled
+	}
 
 	public struct Touch
 	{
@@ -23,13 +26,39 @@ namespace UnityEngine
 
 		public static Vector3 mousePosition { get; set; }
 		public static Touch[] touches { get; } = new Touch[0];
-		public static int touchCount => touches.Length;
-		public static Touch GetTouch(int index) => touches[index];
 
-		public static bool GetMouseButton(int button) => s_Buttons[button];
-		public static bool GetMouseButtonDown(int button) => s_Buttons[button] && !s_PrevButtons[button];
-		public static bool GetMouseButtonUp(int button) => !s_Buttons[button] && s_PrevButtons[button];
-		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key) && !s_PrevKeys.Contains(key);
+		public static int touchCount
+		{
+			get
+			{
+				return touches.Length;
+			}
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			return touches[index];
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return s_Buttons[button];
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return s_Buttons[button] && !s_PrevButtons[button];
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return !s_Buttons[button] && s_PrevButtons[button];
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return s_Keys.Contains(key) && !s_PrevKeys.Contains(key);
+		}
 
 		internal static void NextFrame()
 		{
@@ -38,6 +67,7 @@ namespace UnityEngine
 			s_PrevKeys = s_Keys;
 			s_Keys = new HashSet<KeyCode>(s_NextKeys);
 		}
+
 		internal static void Reset()
 		{
 			System.Array.Clear(s_NextButtons);

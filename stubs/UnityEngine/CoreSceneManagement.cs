@@ -8,7 +8,14 @@ namespace UnityEngine.SceneManagement
 
 	public static class SceneManager
 	{
-		public static Scene GetActiveScene() => new Scene { name = Application.loadedLevelName };
-		public static void LoadScene(string sceneName) => Application.LoadLevel(sceneName);
+		public static Scene GetActiveScene()
+		{
+			return new Scene { name = Application.loadedLevelName };
+		}
+
+		public static void LoadScene(string sceneName)
+		{
+			Application.LoadLevel(sceneName);
+		}
 	}
 }

@@ -5,7 +5,15 @@ namespace UnityEngine
 	{
 		public static int width { get; } = 1024;
 		public static int height { get; } = 768;
-		public static float dpi => 160f;
+
+		public static float dpi
+		{
+			get
+			{
+				return 160f;
+			}
+		}
+
 		public static ScreenOrientation orientation { get; set; } = ScreenOrientation.LandscapeLeft;
 	}
 }

@@ -5,15 +5,62 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float unscaledTime { get; private set; }
-		public static float realtimeSinceStartup => unscaledTime;
+
+		public static float realtimeSinceStartup
+		{
+			get
+			{
+				return unscaledTime;
+			}
+		}
+
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static float deltaTime => EngineHost.FixedTimeStep * timeScale;
-		public static float unscaledDeltaTime => EngineHost.FixedTimeStep;
-		public static float smoothDeltaTime => deltaTime;
-		public static float fixedDeltaTime => EngineHost.FixedTimeStep;
 
-		internal static void Advance(float dt) { frameCount++; unscaledTime += dt; time += dt * timeScale; }
-		internal static void Reset() { time = unscaledTime = 0; frameCount = 0; timeScale = 1f; }
+		public static float deltaTime
+		{
+			get
+			{
+				return EngineHost.FixedTimeStep * timeScale;
+			}
+		}
+
+		public static float unscaledDeltaTime
+		{
+			get
+			{
+				return EngineHost.FixedTimeStep;
+			}
+		}
+
+		public static float smoothDeltaTime
+		{
+			get
+			{
+				return deltaTime;
+			}
+		}
+
+		public static float fixedDeltaTime
+		{
+			get
+			{
+				return EngineHost.FixedTimeStep;
+			}
+		}
+
+		internal static void Advance(float dt)
+		{
+			frameCount++;
+			unscaledTime += dt;
+			time += dt * timeScale;
+		}
+
+		internal static void Reset()
+		{
+			time = unscaledTime = 0;
+			frameCount = 0;
+			timeScale = 1f;
+		}
 	}
 }

@@ -10,17 +10,47 @@ namespace UnityEngine.Events
 	public class UnityEvent
 	{
 		readonly List<UnityAction> calls = new List<UnityAction>();
-		public void AddListener(UnityAction call) => calls.Add(call);
-		public void RemoveListener(UnityAction call) => calls.Remove(call);
-		public void Invoke() { foreach (UnityAction c in calls.ToArray()) c(); }
+
+		public void AddListener(UnityAction call)
+		{
+			calls.Add(call);
+		}
+
+		public void RemoveListener(UnityAction call)
+		{
+			calls.Remove(call);
+		}
+
+		public void Invoke()
+		{
+			foreach (UnityAction c in calls.ToArray())
+			{
+				c();
+			}
+		}
 	}
 
 	[System.Serializable]
 	public abstract class UnityEvent<T0>
 	{
 		readonly List<UnityAction<T0>> calls = new List<UnityAction<T0>>();
-		public void AddListener(UnityAction<T0> call) => calls.Add(call);
-		public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
-		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in calls.ToArray()) c(arg0); }
+
+		public void AddListener(UnityAction<T0> call)
+		{
+			calls.Add(call);
+		}
+
+		public void RemoveListener(UnityAction<T0> call)
+		{
+			calls.Remove(call);
+		}
+
+		public void Invoke(T0 arg0)
+		{
+			foreach (UnityAction<T0> c in calls.ToArray())
+			{
+				c(arg0);
+			}
+		}
 	}
 }

@@ -6,50 +6,245 @@ namespace UnityEngine
 	public struct Color : IEquatable<Color>
 	{
 		public float r, g, b, a;
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		public Color(float r, float g, float b) : this(r, g, b, 1) { }
-		public static Color white => new Color(1, 1, 1, 1);
-		public static Color black => new Color(0, 0, 0, 1);
-		public static Color clear => new Color(0, 0, 0, 0);
-		public static Color red => new Color(1, 0, 0, 1);
-		public static Color green => new Color(0, 1, 0, 1);
-		public static Color blue => new Color(0, 0, 1, 1);
-		public static Color yellow => new Color(1, 0.92156863f, 0.015686275f, 1);
-		public static Color gray => new Color(0.5f, 0.5f, 0.5f, 1);
-		public static Color grey => gray;
+
+		public Color(float r, float g, float b, float a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		public Color(float r, float g, float b) : this(r, g, b, 1)
+		{
+		}
+
+		public static Color white
+		{
+			get
+			{
+				return new Color(1, 1, 1, 1);
+			}
+		}
+
+		public static Color black
+		{
+			get
+			{
+				return new Color(0, 0, 0, 1);
+			}
+		}
+
+		public static Color clear
+		{
+			get
+			{
+				return new Color(0, 0, 0, 0);
+			}
+		}
+
+		public static Color red
+		{
+			get
+			{
+				return new Color(1, 0, 0, 1);
+			}
+		}
+
+		public static Color green
+		{
+			get
+			{
+				return new Color(0, 1, 0, 1);
+			}
+		}
+
+		public static Color blue
+		{
+			get
+			{
+				return new Color(0, 0, 1, 1);
+			}
+		}
+
+		public static Color yellow
+		{
+			get
+			{
+				return new Color(1, 0.92156863f, 0.015686275f, 1);
+			}
+		}
+
+		public static Color gray
+		{
+			get
+			{
+				return new Color(0.5f, 0.5f, 0.5f, 1);
+			}
+		}
+
+		public static Color grey
+		{
+			get
+			{
+				return gray;
+			}
+		}
+
 		public float this[int i]
 		{
-			get => i == 0 ? r : i == 1 ? g : i == 2 ? b : a;
-			set { if (i == 0) r = value; else if (i == 1) g = value; else if (i == 2) b = value; else a = value; }
+			get
+			{
+				return i == 0 ? r : i == 1 ? g : i == 2 ? b : a;
+			}
+			set
+			{
+				if (i == 0)
+				{
+					r = value;
+				}
+				else if (i == 1)
+				{
+					g = value;
+				}
+				else if (i == 2)
+				{
+					b = value;
+				}
+				else
+				{
+					a = value;
+				}
+			}
 		}
-		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return x + (y - x) * t; }
-		public static Color operator +(Color x, Color y) => new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
-		public static Color operator -(Color x, Color y) => new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
-		public static Color operator *(Color x, Color y) => new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
-		public static Color operator *(Color x, float d) => new Color(x.r * d, x.g * d, x.b * d, x.a * d);
-		public static Color operator *(float d, Color x) => x * d;
-		public static Color operator /(Color x, float d) => new Color(x.r / d, x.g / d, x.b / d, x.a / d);
-		public static bool operator ==(Color x, Color y) => Math.Abs(x.r - y.r) + Math.Abs(x.g - y.g) + Math.Abs(x.b - y.b) + Math.Abs(x.a - y.a) < 1e-5f;
-		public static bool operator !=(Color x, Color y) => !(x == y);
-		public static implicit operator Vector4(Color c) => new Vector4(c.r, c.g, c.b, c.a);
-		public static implicit operator Color(Vector4 v) => new Color(v.x, v.y, v.z, v.w);
-		public bool Equals(Color o) => r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a);
-		public override bool Equals(object o) => o is Color c && Equals(c);
-		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+
+		public static Color Lerp(Color x, Color y, float t)
+		{
+			t = Mathf.Clamp01(t);
+			return x + (y - x) * t;
+		}
+
+		public static Color operator +(Color x, Color y)
+		{
+			return new Color(x.r + y.r, x.g + y.g, x.b + y.b, x.a + y.a);
+		}
+
+		public static Color operator -(Color x, Color y)
+		{
+			return new Color(x.r - y.r, x.g - y.g, x.b - y.b, x.a - y.a);
+		}
+
+		public static Color operator *(Color x, Color y)
+		{
+			return new Color(x.r * y.r, x.g * y.g, x.b * y.b, x.a * y.a);
+		}
+
+		public static Color operator *(Color x, float d)
+		{
+			return new Color(x.r * d, x.g * d, x.b * d, x.a * d);
+		}
+
+		public static Color operator *(float d, Color x)
+		{
+			return x * d;
+		}
+
+		public static Color operator /(Color x, float d)
+		{
+			return new Color(x.r / d, x.g / d, x.b / d, x.a / d);
+		}
+
+		public static bool operator ==(Color x, Color y)
+		{
+			return Math.Abs(x.r - y.r) + Math.Abs(x.g - y.g) + Math.Abs(x.b - y.b) + Math.Abs(x.a - y.a) < 1e-5f;
+		}
+
+		public static bool operator !=(Color x, Color y)
+		{
+			return !(x == y);
+		}
+
+		public static implicit operator Vector4(Color c)
+		{
+			return new Vector4(c.r, c.g, c.b, c.a);
+		}
+
+		public static implicit operator Color(Vector4 v)
+		{
+			return new Color(v.x, v.y, v.z, v.w);
+		}
+
+		public bool Equals(Color o)
+		{
+			return r.Equals(o.r) && g.Equals(o.g) && b.Equals(o.b) && a.Equals(o.a);
+		}
+
+		public override bool Equals(object o)
+		{
+			return o is Color c && Equals(c);
+		}
+
+		public override int GetHashCode()
+		{
+			return HashCode.Combine(r, g, b, a);
+		}
+
+		public override string ToString()
+		{
+			return $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+		}
 	}
 
 	public struct Color32 : IEquatable<Color32>
 	{
 		public byte r, g, b, a;
-		public Color32(byte r, byte g, byte b, byte a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-		static byte B(float f) => (byte)Math.Round(Mathf.Clamp01(f) * 255f);
-		public static implicit operator Color32(Color c) => new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
-		public static implicit operator Color(Color32 c) => new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
-		public static Color32 Lerp(Color32 x, Color32 y, float t) => Color.Lerp(x, y, t);
-		public bool Equals(Color32 o) => r == o.r && g == o.g && b == o.b && a == o.a;
-		public override bool Equals(object o) => o is Color32 c && Equals(c);
-		public override int GetHashCode() => HashCode.Combine(r, g, b, a);
-		public override string ToString() => $"RGBA({r}, {g}, {b}, {a})";
+
+		public Color32(byte r, byte g, byte b, byte a)
+		{
+			this.r = r;
+			this.g = g;
+			this.b = b;
+			this.a = a;
+		}
+
+		static byte B(float f)
+		{
+			return (byte)Math.Round(Mathf.Clamp01(f) * 255f);
+		}
+
+		public static implicit operator Color32(Color c)
+		{
+			return new Color32(B(c.r), B(c.g), B(c.b), B(c.a));
+		}
+
+		public static implicit operator Color(Color32 c)
+		{
+			return new Color(c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f);
+		}
+
+		public static Color32 Lerp(Color32 x, Color32 y, float t)
+		{
+			return Color.Lerp(x, y, t);
+		}
+
+		public bool Equals(Color32 o)
+		{
+			return r == o.r && g == o.g && b == o.b && a == o.a;
+		}
+
+		public override bool Equals(object o)
+		{
+			return o is Color32 c && Equals(c);
+		}
+
+		public override int GetHashCode()
+		{
+			return HashCode.Combine(r, g, b, a);
+		}
+
+		public override string ToString()
+		{
+			return $"RGBA({r}, {g}, {b}, {a})";
+		}
 	}
 }

@@ -4,8 +4,16 @@ using System.Text;
 
 namespace UnityEngine
 {
-	public enum AndroidActivityIndicatorStyle { DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3 }
-	public enum ScreenOrientation { Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3 }
+	public enum AndroidActivityIndicatorStyle
+	{
+		DontShow = -1, Large = 0, InversedLarge = 1, Small = 2, InversedSmall = 3
+	}
+
+	public enum ScreenOrientation
+	{
+		Unknown = 0, Portrait = 1, PortraitUpsideDown = 2, LandscapeLeft = 3, LandscapeRight = 4, AutoRotation = 5, Landscape = 3
+	}
+
 	public enum KeyCode
 	{
 		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
@@ -16,26 +24,51 @@ namespace UnityEngine
 
 	public static class Handheld
 	{
-		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style) { }
-		public static void StartActivityIndicator() { }
-		public static void StopActivityIndicator() { }
+		public static void SetActivityIndicatorStyle(AndroidActivityIndicatorStyle style)
+		{
+		}
+
+		public static void StartActivityIndicator()
+		{
+		}
+
+		public static void StopActivityIndicator()
+		{
+		}
 	}
 
 	public static class Caching
 	{
-		public static bool CleanCache() => true;
+		public static bool CleanCache()
+		{
+			return true;
+		}
 	}
 
 	public class ScriptableObject : Object
 	{
-		public static T CreateInstance<T>() where T : ScriptableObject, new() => new T { name = "" };
+		public static T CreateInstance<T>() where T : ScriptableObject, new()
+		{
+			return new T { name = "" };
+		}
 	}
 
 	public class TextAsset : Object
 	{
-		public TextAsset(byte[] bytes) { this.bytes = bytes; }
+		public TextAsset(byte[] bytes)
+		{
+			this.bytes = bytes;
+		}
+
 		public byte[] bytes { get; }
-		public string text => Encoding.UTF8.GetString(bytes);
+
+		public string text
+		{
+			get
+			{
+				return Encoding.UTF8.GetString(bytes);
+			}
+		}
 	}
 }
 

@@ -11,13 +11,49 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		bool playing, paused;
-		public bool isPlaying => playing && !paused;
-		public bool IsAlive(bool withChildren = true) => playing;
-		public void Play(bool withChildren = true) { playing = true; paused = false; }
-		public void Stop(bool withChildren = true) { playing = false; paused = false; }
-		public void Pause(bool withChildren = true) { paused = playing; }
-		public void Clear(bool withChildren = true) { }
-		public int GetSafeCollisionEventSize() => 0;
-		public int GetCollisionEvents(GameObject go, ParticleCollisionEvent[] events) => 0;
+
+		public bool isPlaying
+		{
+			get
+			{
+				return playing && !paused;
+			}
+		}
+
+		public bool IsAlive(bool withChildren = true)
+		{
+			return playing;
+		}
+
+		public void Play(bool withChildren = true)
+		{
+			playing = true;
+			paused = false;
+		}
+
+		public void Stop(bool withChildren = true)
+		{
+			playing = false;
+			paused = false;
+		}
+
+		public void Pause(bool withChildren = true)
+		{
+			paused = playing;
+		}
+
+		public void Clear(bool withChildren = true)
+		{
+		}
+
+		public int GetSafeCollisionEventSize()
+		{
+			return 0;
+		}
+
+		public int GetCollisionEvents(GameObject go, ParticleCollisionEvent[] events)
+		{
+			return 0;
+		}
 	}
 }

@@ -5,7 +5,6 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine
 {
-
 	public sealed class Canvas : Behaviour
 	{
 		public Camera worldCamera { get; set; }
@@ -19,23 +18,54 @@ namespace UnityEngine.UI
 	{
 		public virtual Color color { get; set; } = Color.white;
 		public bool raycastTarget { get; set; } = true;
-		public RectTransform rectTransform => GetComponent<RectTransform>();
-		public virtual void SetNativeSize() { }
+
+		public RectTransform rectTransform
+		{
+			get
+			{
+				return GetComponent<RectTransform>();
+			}
+		}
+
+		public virtual void SetNativeSize()
+		{
+		}
 	}
 
-	public abstract class MaskableGraphic : Graphic { }
+	public abstract class MaskableGraphic : Graphic
+	{
+	}
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple, Sliced, Tiled, Filled }
+		public enum Type
+		{
+			Simple, Sliced, Tiled, Filled
+		}
+
 		float fill = 1f;
 		public Sprite sprite { get; set; }
 		public Type type { get; set; }
-		public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
+
+		public float fillAmount
+		{
+			get
+			{
+				return fill;
+			}
+			set
+			{
+				fill = Mathf.Clamp01(value);
+			}
+		}
+
 		public override void SetNativeSize()
 		{
 			RectTransform rt = rectTransform;
-			if (sprite != null && rt != null) rt.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+			if (sprite != null && rt != null)
+			{
+				rt.sizeDelta = new Vector2(sprite.rect.width, sprite.rect.height);
+			}
 		}
 	}
 
@@ -43,10 +73,14 @@ namespace UnityEngine.UI
 	{
 		public Texture texture { get; set; }
 		public Rect uvRect { get; set; } = new Rect(0, 0, 1, 1);
+
 		public override void SetNativeSize()
 		{
 			RectTransform rt = rectTransform;
-			if (texture != null && rt != null) rt.sizeDelta = new Vector2(texture.width, texture.height);
+			if (texture != null && rt != null)
+			{
+				rt.sizeDelta = new Vector2(texture.width, texture.height);
+			}
 		}
 	}
 
@@ -62,9 +96,19 @@ namespace UnityEngine.UI
 
 	public class Button : Selectable, IPointerClickHandler
 	{
-		public class ButtonClickedEvent : UnityEvent { }
+		public class ButtonClickedEvent : UnityEvent
+		{
+		}
+
 		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-		public virtual void OnPointerClick(PointerEventData eventData) { if (isActiveAndEnabled && interactable) onClick.Invoke(); }
+
+		public virtual void OnPointerClick(PointerEventData eventData)
+		{
+			if (isActiveAndEnabled && interactable)
+			{
+				onClick.Invoke();
+			}
+		}
 	}
 
 	public class ScrollRect : UIBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
@@ -72,15 +116,27 @@ namespace UnityEngine.UI
 		public RectTransform content { get; set; }
 		public bool horizontal { get; set; } = true;
 		public bool vertical { get; set; } = true;
-		public virtual void OnBeginDrag(PointerEventData eventData) { }
+
+		public virtual void OnBeginDrag(PointerEventData eventData)
+		{
+		}
+
 		public virtual void OnDrag(PointerEventData eventData)
 		{
-			if (content != null) content.anchoredPosition += new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
+			if (content != null)
+			{
+				content.anchoredPosition += new Vector2(horizontal ? eventData.delta.x : 0, vertical ? eventData.delta.y : 0);
+			}
 		}
-		public virtual void OnEndDrag(PointerEventData eventData) { }
+
+		public virtual void OnEndDrag(PointerEventData eventData)
+		{
+		}
 	}
 
-	public class CanvasScaler : UIBehaviour { }
+	public class CanvasScaler : UIBehaviour
+	{
+	}
 
 	public class GridLayoutGroup : UIBehaviour
 	{
