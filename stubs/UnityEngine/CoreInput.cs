@@ -1,10 +1,13 @@
-// Stand-in for Unity's Input: mouse, touches and keys that the host/tests set through EngineHost; Down/Up are edges between frames.
+// Stand-in for Unity's Input: mouse and keys that the host/tests set through EngineHost (no touches); Down/Up are edges between frames.
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase
+	{
+		Began, Moved, Stationary, Ended, Canceled
+	}
 
 	public struct Touch
 	{
@@ -20,17 +23,42 @@ namespace UnityEngine
 		static bool[] s_Buttons = new bool[3], s_PrevButtons = new bool[3];
 		internal static readonly HashSet<KeyCode> s_NextKeys = new HashSet<KeyCode>();
 		static HashSet<KeyCode> s_Keys = new HashSet<KeyCode>(), s_PrevKeys = new HashSet<KeyCode>();
-		internal static Touch[] s_NextTouches = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
-		public static Touch[] touches { get; private set; } = new Touch[0];
-		public static int touchCount => touches.Length;
-		public static Touch GetTouch(int index) => touches[index];
+		public static Touch[] touches { get; } = new Touch[0];
 
-		public static bool GetMouseButton(int button) => s_Buttons[button];
-		public static bool GetMouseButtonDown(int button) => s_Buttons[button] && !s_PrevButtons[button];
-		public static bool GetMouseButtonUp(int button) => !s_Buttons[button] && s_PrevButtons[button];
-		public static bool GetKeyDown(KeyCode key) => s_Keys.Contains(key) && !s_PrevKeys.Contains(key);
+		public static int touchCount
+		{
+			get
+			{
+				return touches.Length;
+			}
+		}
+
+		public static Touch GetTouch(int index)
+		{
+			return touches[index];
+		}
+
+		public static bool GetMouseButton(int button)
+		{
+			return s_Buttons[button];
+		}
+
+		public static bool GetMouseButtonDown(int button)
+		{
+			return s_Buttons[button] && !s_PrevButtons[button];
+		}
+
+		public static bool GetMouseButtonUp(int button)
+		{
+			return !s_Buttons[button] && s_PrevButtons[button];
+		}
+
+		public static bool GetKeyDown(KeyCode key)
+		{
+			return s_Keys.Contains(key) && !s_PrevKeys.Contains(key);
+		}
 
 		internal static void NextFrame()
 		{
@@ -38,13 +66,12 @@ namespace UnityEngine
 			s_Buttons = (bool[])s_NextButtons.Clone();
 			s_PrevKeys = s_Keys;
 			s_Keys = new HashSet<KeyCode>(s_NextKeys);
-			touches = s_NextTouches;
 		}
+
 		internal static void Reset()
 		{
 			System.Array.Clear(s_NextButtons);
 			s_NextKeys.Clear();
-			s_NextTouches = new Touch[0];
 			mousePosition = Vector3.zero;
 			NextFrame();
 			NextFrame();
