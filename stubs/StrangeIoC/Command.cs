@@ -10,19 +10,15 @@ namespace strange.extensions.command.impl
 	public class Command
 	{
 		public bool retain { get; private set; }
-		public bool failed { get; private set; }
 		public virtual void Execute() { }
 		public void Retain() { retain = true; }
 		public void Release() { retain = false; }
-		public void Fail() { failed = true; }
 	}
 
 	public class CommandBinding
 	{
 		internal readonly List<Type> commands = new List<Type>();
-		internal bool once;
 		public CommandBinding To<C>() where C : Command { commands.Add(typeof(C)); return this; }
-		public CommandBinding Once() { once = true; return this; }
 	}
 
 	public class CommandBinder
@@ -43,13 +39,7 @@ namespace strange.extensions.command.impl
 			b = bindings[signalType] = new CommandBinding();
 			injectionBinder.BindWeakSingleton(signalType);
 			var signal = (IBaseSignal)injectionBinder.GetInstance(signalType);
-			Action<IBaseSignal, object[]> react = null;
-			react = (s, args) =>
-			{
-				if (b.once) { s.RemoveListener(react); bindings.Remove(signalType); }
-				Run(b, s.GetTypes(), args);
-			};
-			signal.AddListener(react);
+			signal.AddListener((s, args) => Run(b, s.GetTypes(), args));
 			return b;
 		}
 
@@ -67,7 +57,6 @@ namespace strange.extensions.command.impl
 				});
 				Executing?.Invoke(cmd);
 				cmd.Execute();
-				if (cmd.failed) break;
 			}
 		}
 	}

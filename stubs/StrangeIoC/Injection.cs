@@ -1,5 +1,5 @@
-// Stand-in for StrangeIoC's injection binder (strange.extensions.injector): Bind<T>().To<U>()/.ToValue()/.ToSingleton()/
-// .ToName(), GetInstance, and filling of every public [Inject] property (src/Inject.cs), base classes included.
+// Stand-in for StrangeIoC's injection binder (strange.extensions.injector): Bind<T>().To<U>()/.ToValue()/.ToSingleton(),
+// GetInstance, and filling of every public [Inject] property (src/Inject.cs), base classes included.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -20,26 +20,17 @@ namespace strange.extensions.injector.impl
 
 	public class InjectionBinding
 	{
-		internal readonly InjectionBinder binder;
-		internal readonly Type key;
-		internal object name;
 		internal Type concrete;
 		internal object value;
 		internal bool singleton, valueInjected, weak;
 		internal object instance;
 		internal InjectionBinding previous;
 
-		internal InjectionBinding(InjectionBinder binder, Type key) { this.binder = binder; this.key = key; concrete = key; }
+		internal InjectionBinding(Type key) { concrete = key; }
 
 		public InjectionBinding To<U>() { concrete = typeof(U); instance = null; return this; }
 		public InjectionBinding ToValue(object o) { value = o; valueInjected = false; return this; }
 		public InjectionBinding ToSingleton() { singleton = true; return this; }
-
-		public InjectionBinding ToName(object n)
-		{
-			binder.Rekey(this, n);
-			return this;
-		}
 	}
 
 	public class InjectionBinder
@@ -52,21 +43,9 @@ namespace strange.extensions.injector.impl
 		{
 			bindings.TryGetValue((type, null), out InjectionBinding old);
 			if (old != null && old.weak) { old.weak = false; return old; }
-			var b = new InjectionBinding(this, type) { previous = old };
+			var b = new InjectionBinding(type) { previous = old };
 			bindings[(type, null)] = b;
 			return b;
-		}
-
-		internal void Rekey(InjectionBinding b, object name)
-		{
-			if (bindings.TryGetValue((b.key, b.name), out InjectionBinding cur) && cur == b)
-			{
-				if (b.previous != null && b.name == null) bindings[(b.key, null)] = b.previous;
-				else bindings.Remove((b.key, b.name));
-			}
-			b.name = name;
-			b.previous = null;
-			bindings[(b.key, name)] = b;
 		}
 
 		public InjectionBinding GetBinding(Type type, object name = null)
@@ -74,9 +53,6 @@ namespace strange.extensions.injector.impl
 			bindings.TryGetValue((type, name), out InjectionBinding b);
 			return b;
 		}
-
-		public void Unbind<T>(object name = null) { Unbind(typeof(T), name); }
-		public void Unbind(Type type, object name = null) { bindings.Remove((type, name)); }
 
 		public T GetInstance<T>(object name = null) { return (T)GetInstance(typeof(T), name); }
 

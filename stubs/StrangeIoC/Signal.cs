@@ -8,7 +8,6 @@ namespace strange.extensions.signal.api
 	public interface IBaseSignal
 	{
 		void AddListener(Action<IBaseSignal, object[]> callback);
-		void RemoveListener(Action<IBaseSignal, object[]> callback);
 		void Dispatch(object[] args);
 		Type[] GetTypes();
 	}
@@ -36,7 +35,6 @@ namespace strange.extensions.signal.impl
 		}
 
 		public void AddListener(Action<IBaseSignal, object[]> callback) { Add(callback, false); }
-		public void RemoveListener(Action<IBaseSignal, object[]> callback) { Remove(callback); }
 		public abstract Type[] GetTypes();
 		protected abstract void Invoke(Delegate listener, object[] args);
 

@@ -53,7 +53,6 @@ namespace TabTale
 				var go = Object.Instantiate(prefab, canvas != null ? canvas.transform : null);
 				current = go.GetComponent<AppModalView>();
 				if (current == null) current = go.AddComponent<AppModalView>();
-				current.handle = h;
 				current.manager = this;
 				if (canvas != null) canvas.mask.SetActive(h.maskType == IModalMaskType.Masked);
 			}
@@ -71,7 +70,6 @@ namespace TabTale
 
 	public class AppModalView : MonoBehaviour
 	{
-		public AppModalHandle handle { get; internal set; }
 		internal ModalityManager manager;
 
 		public void Close()

@@ -47,8 +47,6 @@ namespace TabTale.Analytics
 {
 	public class AnalyticsService
 	{
-		public readonly List<string> LastEvents = new List<string>();
-
 		public void LogEvent(string name, Dictionary<string, object> parameters, bool timed) { Keep((timed ? "start " : "") + name, parameters); }
 		public void EndLogEvent(string name, Dictionary<string, object> parameters) { Keep("end " + name, parameters); }
 
@@ -58,8 +56,6 @@ namespace TabTale.Analytics
 			foreach (var p in parameters) parts.Add(p.Key + "=" + p.Value);
 			string line = "Analytics: " + name + " {" + string.Join(", ", parts) + "}";
 			Debug.Log(line);
-			LastEvents.Add(line);
-			if (LastEvents.Count > 100) LastEvents.RemoveAt(0);
 		}
 	}
 }
