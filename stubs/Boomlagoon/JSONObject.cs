@@ -18,13 +18,19 @@ namespace Boomlagoon.JSON
 		{
 			switch (e.ValueKind)
 			{
-				case JsonValueKind.String: return new JSONValue { Type = JSONValueType.String, Str = e.GetString() };
-				case JsonValueKind.Number: return new JSONValue { Type = JSONValueType.Number, Number = e.GetDouble() };
-				case JsonValueKind.Object: return new JSONValue { Type = JSONValueType.Object, Obj = JSONObject.From(e) };
-				case JsonValueKind.Array: return new JSONValue { Type = JSONValueType.Array, Array = JSONArray.From(e) };
+				case JsonValueKind.String:
+					return new JSONValue { Type = JSONValueType.String, Str = e.GetString() };
+				case JsonValueKind.Number:
+					return new JSONValue { Type = JSONValueType.Number, Number = e.GetDouble() };
+				case JsonValueKind.Object:
+					return new JSONValue { Type = JSONValueType.Object, Obj = JSONObject.From(e) };
+				case JsonValueKind.Array:
+					return new JSONValue { Type = JSONValueType.Array, Array = JSONArray.From(e) };
 				case JsonValueKind.True:
-				case JsonValueKind.False: return new JSONValue { Type = JSONValueType.Boolean };
-				default: return new JSONValue { Type = JSONValueType.Null };
+				case JsonValueKind.False:
+					return new JSONValue { Type = JSONValueType.Boolean };
+				default:
+					return new JSONValue { Type = JSONValueType.Null };
 			}
 		}
 	}
@@ -36,12 +42,23 @@ namespace Boomlagoon.JSON
 		internal static JSONArray From(JsonElement e)
 		{
 			JSONArray a = new JSONArray();
-			foreach (JsonElement item in e.EnumerateArray()) a.values.Add(JSONValue.From(item));
+			foreach (JsonElement item in e.EnumerateArray())
+			{
+				a.values.Add(JSONValue.From(item));
+			}
+
 			return a;
 		}
 
-		public IEnumerator<JSONValue> GetEnumerator() { return values.GetEnumerator(); }
-		IEnumerator IEnumerable.GetEnumerator() { return values.GetEnumerator(); }
+		public IEnumerator<JSONValue> GetEnumerator()
+		{
+			return values.GetEnumerator();
+		}
+
+		IEnumerator IEnumerable.GetEnumerator()
+		{
+			return values.GetEnumerator();
+		}
 	}
 
 	public class JSONObject
@@ -51,11 +68,17 @@ namespace Boomlagoon.JSON
 		// Null when the text is not JSON or its root is not an object.
 		public static JSONObject Parse(string jsonString)
 		{
-			if (string.IsNullOrEmpty(jsonString)) return null;
+			if (string.IsNullOrEmpty(jsonString))
+			{
+				return null;
+			}
+
 			try
 			{
 				using (JsonDocument doc = JsonDocument.Parse(jsonString))
+				{
 					return doc.RootElement.ValueKind == JsonValueKind.Object ? From(doc.RootElement) : null;
+				}
 			}
 			catch (JsonException)
 			{
@@ -66,14 +89,36 @@ namespace Boomlagoon.JSON
 		internal static JSONObject From(JsonElement e)
 		{
 			JSONObject o = new JSONObject();
-			foreach (JsonProperty p in e.EnumerateObject()) o.values[p.Name] = JSONValue.From(p.Value);
+			foreach (JsonProperty p in e.EnumerateObject())
+			{
+				o.values[p.Name] = JSONValue.From(p.Value);
+			}
+
 			return o;
 		}
 
-		public JSONValue GetValue(string key) { JSONValue v; return values.TryGetValue(key, out v) ? v : null; }
+		public JSONValue GetValue(string key)
+		{
+			JSONValue v;
+			return values.TryGetValue(key, out v) ? v : null;
+		}
 
-		public string GetString(string key) { JSONValue v = GetValue(key); return v != null && v.Type == JSONValueType.String ? v.Str : null; }
-		public double GetNumber(string key) { JSONValue v = GetValue(key); return v != null && v.Type == JSONValueType.Number ? v.Number : double.NaN; }
-		public JSONArray GetArray(string key) { JSONValue v = GetValue(key); return v != null ? v.Array : null; }
+		public string GetString(string key)
+		{
+			JSONValue v = GetValue(key);
+			return v != null && v.Type == JSONValueType.String ? v.Str : null;
+		}
+
+		public double GetNumber(string key)
+		{
+			JSONValue v = GetValue(key);
+			return v != null && v.Type == JSONValueType.Number ? v.Number : double.NaN;
+		}
+
+		public JSONArray GetArray(string key)
+		{
+			JSONValue v = GetValue(key);
+			return v != null ? v.Array : null;
+		}
 	}
 }

@@ -34,9 +34,16 @@ public class FingerGestures : MonoBehaviour
 		for (int i = 0; i < Input.touchCount; i++)
 		{
 			Touch t = Input.GetTouch(i);
-			if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled) now[t.fingerId] = t.position;
+			if (t.phase != TouchPhase.Ended && t.phase != TouchPhase.Canceled)
+			{
+				now[t.fingerId] = t.position;
+			}
 		}
-		if (Input.touchCount == 0 && Input.GetMouseButton(0)) now[0] = Input.mousePosition;
+		if (Input.touchCount == 0 && Input.GetMouseButton(0))
+		{
+			now[0] = Input.mousePosition;
+		}
+
 		return now;
 	}
 
@@ -62,9 +69,19 @@ public class FingerGestures : MonoBehaviour
 			Finger f = fingers[p.Key];
 			f.moved |= (p.Value - f.start).magnitude > MoveTolerance;
 		}
-		if (now.Count >= 2) TwoFingers(now);
-		else EndTwoFingers();
-		if (now.Count == 1 && !multi) OneFinger(now.First());
+		if (now.Count >= 2)
+		{
+			TwoFingers(now);
+		}
+		else
+		{
+			EndTwoFingers();
+		}
+
+		if (now.Count == 1 && !multi)
+		{
+			OneFinger(now.First());
+		}
 
 		foreach (int id in fingers.Keys.Where(id => !now.ContainsKey(id)).ToList())
 		{
@@ -77,14 +94,25 @@ public class FingerGestures : MonoBehaviour
 			}
 			float held = Time.time - f.startTime;
 			Send("OnFingerUp", new FingerUpEvent { Position = f.last });
-			if (multi) continue;
+			if (multi)
+			{
+				continue;
+			}
+
 			float distance = (f.last - f.start).magnitude;
 			if (!f.moved && held <= TapMaxDuration)
+			{
 				Send("OnTap", new TapGesture { Position = f.last, StartPosition = f.start, StartTime = f.startTime });
+			}
 			else if (f.moved && distance >= SwipeMinDistance && distance / Mathf.Max(held, 0.0001f) >= SwipeMinVelocity)
+			{
 				Send("OnSwipe", new SwipeGesture { Position = f.last, StartPosition = f.start, StartTime = f.startTime });
+			}
 		}
-		if (fingers.Count == 0) multi = false;
+		if (fingers.Count == 0)
+		{
+			multi = false;
+		}
 	}
 
 	void OneFinger(KeyValuePair<int, Vector2> p)
@@ -94,7 +122,11 @@ public class FingerGestures : MonoBehaviour
 		f.last = p.Value;
 		if (drag == null)
 		{
-			if (!f.moved) return;
+			if (!f.moved)
+			{
+				return;
+			}
+
 			drag = Continuous(new DragGesture(), ContinuousGesturePhase.Started, p.Value, f.start, f.startTime);
 			drag.DeltaMove = p.Value - f.start;
 			Send("OnDrag", drag);
@@ -111,13 +143,21 @@ public class FingerGestures : MonoBehaviour
 	{
 		Vector2 a = now.Values.ElementAt(0), b = now.Values.ElementAt(1);
 		Finger fa = fingers[now.Keys.ElementAt(0)];
-		foreach (KeyValuePair<int, Vector2> p in now) fingers[p.Key].last = p.Value;
+		foreach (KeyValuePair<int, Vector2> p in now)
+		{
+			fingers[p.Key].last = p.Value;
+		}
+
 		float gap = Vector2.Distance(a, b);
 		Vector2 center = (a + b) * 0.5f;
 		if (!multi)
 		{
 			multi = true;
-			if (drag != null) Send("OnDrag", Continuous(new DragGesture(), ContinuousGesturePhase.Ended, drag.Position, drag.StartPosition, drag.StartTime));
+			if (drag != null)
+			{
+				Send("OnDrag", Continuous(new DragGesture(), ContinuousGesturePhase.Ended, drag.Position, drag.StartPosition, drag.StartTime));
+			}
+
 			drag = null;
 			startGap = lastGap = gap;
 			startCenter = lastCenter = center;
@@ -156,8 +196,16 @@ public class FingerGestures : MonoBehaviour
 
 	void EndTwoFingers()
 	{
-		if (pinch != null) Send("OnPinch", Continuous(new PinchGesture(), ContinuousGesturePhase.Ended, lastCenter, startCenter, pinch.StartTime));
-		if (twoDrag != null) Send("OnTwoFingerDrag", Continuous(new DragGesture(), ContinuousGesturePhase.Ended, lastCenter, startCenter, twoDrag.StartTime));
+		if (pinch != null)
+		{
+			Send("OnPinch", Continuous(new PinchGesture(), ContinuousGesturePhase.Ended, lastCenter, startCenter, pinch.StartTime));
+		}
+
+		if (twoDrag != null)
+		{
+			Send("OnTwoFingerDrag", Continuous(new DragGesture(), ContinuousGesturePhase.Ended, lastCenter, startCenter, twoDrag.StartTime));
+		}
+
 		pinch = null;
 		twoDrag = null;
 	}

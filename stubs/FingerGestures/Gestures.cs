@@ -6,7 +6,14 @@ using UnityEngine;
 namespace Gesture
 {
 	// Finished is the older name of Ended; both mean the gesture is over.
-	public enum ContinuousGesturePhase { None = 0, Started, Updated, Ended, Finished = Ended }
+	public enum ContinuousGesturePhase
+	{
+		None = 0,
+		Started,
+		Updated,
+		Ended,
+		Finished = Ended
+	}
 
 	public abstract class GestureBase
 	{
@@ -23,7 +30,14 @@ namespace Gesture
 	public class DragGesture : ContinuousGesture
 	{
 		public Vector2 DeltaMove;
-		public Vector2 TotalMove { get { return Position - StartPosition; } }
+
+		public Vector2 TotalMove
+		{
+			get
+			{
+				return Position - StartPosition;
+			}
+		}
 	}
 
 	// Delta: change of the gap between the two fingers since the last update, in pixels (positive spreads apart).

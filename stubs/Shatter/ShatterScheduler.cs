@@ -7,11 +7,17 @@ public class ShatterScheduler : MonoBehaviour
 {
 	readonly Queue<IShatterTask> tasks = new Queue<IShatterTask>();
 
-	public void AddTask(IShatterTask task) { tasks.Enqueue(task); }
+	public void AddTask(IShatterTask task)
+	{
+		tasks.Enqueue(task);
+	}
 
 	void Update()
 	{
-		for (int n = tasks.Count; n > 0; n--) tasks.Dequeue().Run();
+		for (int n = tasks.Count; n > 0; n--)
+		{
+			tasks.Dequeue().Run();
+		}
 	}
 }
 
@@ -20,11 +26,18 @@ public class ShatterTask : IShatterTask
 	readonly GameObject target;
 	readonly Vector3 point;
 
-	public ShatterTask(GameObject gameObject, Vector3 point) { target = gameObject; this.point = point; }
+	public ShatterTask(GameObject gameObject, Vector3 point)
+	{
+		target = gameObject;
+		this.point = point;
+	}
 
 	public void Run()
 	{
-		if (target != null) target.SendMessage("Shatter", point, SendMessageOptions.DontRequireReceiver);
+		if (target != null)
+		{
+			target.SendMessage("Shatter", point, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 }
 
@@ -33,11 +46,18 @@ public class SplitTask : IShatterTask
 	readonly GameObject target;
 	readonly Plane[] planes;
 
-	public SplitTask(GameObject gameObject, Plane[] planes) { target = gameObject; this.planes = planes; }
+	public SplitTask(GameObject gameObject, Plane[] planes)
+	{
+		target = gameObject;
+		this.planes = planes;
+	}
 
 	public void Run()
 	{
-		if (target != null) target.SendMessage("Split", planes, SendMessageOptions.DontRequireReceiver);
+		if (target != null)
+		{
+			target.SendMessage("Split", planes, SendMessageOptions.DontRequireReceiver);
+		}
 	}
 }
 

@@ -23,7 +23,11 @@ public class ShatterTool : MonoBehaviour
 			piece.transform.localPosition = t.localPosition;
 			piece.transform.localRotation = t.localRotation;
 			piece.transform.localScale = t.localScale;
-			foreach (ShatterTool copy in piece.GetComponents<ShatterTool>()) copy.onPost = null;
+			foreach (ShatterTool copy in piece.GetComponents<ShatterTool>())
+			{
+				copy.onPost = null;
+			}
+
 			pieces[i] = piece;
 		}
 		Destroy(go);
@@ -34,14 +38,21 @@ public class ShatterTool : MonoBehaviour
 	public void Shatter(Vector3 point)
 	{
 		Plane[] planes = new Plane[Mathf.Max(cuts, 1)];
-		for (int i = 0; i < planes.Length; i++) planes[i] = new Plane(new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)), point);
+		for (int i = 0; i < planes.Length; i++)
+		{
+			planes[i] = new Plane(new Vector3(UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f), UnityEngine.Random.Range(-1f, 1f)), point);
+		}
+
 		Split(planes);
 	}
 
 	public void Split(Plane[] planes)
 	{
 		GameObject[] pieces = CopyPieces(this, planes.Length * 2, GetType().Name);
-		if (onPost != null) onPost(pieces);
+		if (onPost != null)
+		{
+			onPost(pieces);
+		}
 	}
 
 	public void TestSplit(Plane plane)

@@ -10,15 +10,31 @@ namespace strange.extensions.command.impl
 	public class Command
 	{
 		public bool retain { get; private set; }
-		public virtual void Execute() { }
-		public void Retain() { retain = true; }
-		public void Release() { retain = false; }
+
+		public virtual void Execute()
+		{
+		}
+
+		public void Retain()
+		{
+			retain = true;
+		}
+
+		public void Release()
+		{
+			retain = false;
+		}
 	}
 
 	public class CommandBinding
 	{
 		internal readonly List<Type> commands = new List<Type>();
-		public CommandBinding To<C>() where C : Command { commands.Add(typeof(C)); return this; }
+
+		public CommandBinding To<C>() where C : Command
+		{
+			commands.Add(typeof(C));
+			return this;
+		}
 	}
 
 	public class CommandBinder
@@ -29,13 +45,23 @@ namespace strange.extensions.command.impl
 		/// <summary>Told of each command just before it executes (the Player prints it).</summary>
 		public static Action<Command> Executing;
 
-		public CommandBinder(InjectionBinder injectionBinder) { this.injectionBinder = injectionBinder; }
+		public CommandBinder(InjectionBinder injectionBinder)
+		{
+			this.injectionBinder = injectionBinder;
+		}
 
-		public CommandBinding Bind<S>() where S : IBaseSignal { return Bind(typeof(S)); }
+		public CommandBinding Bind<S>() where S : IBaseSignal
+		{
+			return Bind(typeof(S));
+		}
 
 		public CommandBinding Bind(Type signalType)
 		{
-			if (bindings.TryGetValue(signalType, out CommandBinding b)) return b;
+			if (bindings.TryGetValue(signalType, out CommandBinding b))
+			{
+				return b;
+			}
+
 			b = bindings[signalType] = new CommandBinding();
 			injectionBinder.BindWeakSingleton(signalType);
 			var signal = (IBaseSignal)injectionBinder.GetInstance(signalType);
@@ -52,7 +78,14 @@ namespace strange.extensions.command.impl
 				injectionBinder.Inject(cmd, (type, name) =>
 				{
 					for (int i = 0; name == null && i < args.Length; i++)
-						if (!used[i] && types[i] == type) { used[i] = true; return (true, args[i]); }
+					{
+						if (!used[i] && types[i] == type)
+						{
+							used[i] = true;
+							return (true, args[i]);
+						}
+					}
+
 					return (false, null);
 				});
 				Executing?.Invoke(cmd);

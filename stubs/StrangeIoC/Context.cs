@@ -19,7 +19,10 @@ namespace strange.extensions.context.impl
 	public class Context : IContext
 	{
 		public static IContext firstContext;
-		public virtual void AddView(object view) { }
+
+		public virtual void AddView(object view)
+		{
+		}
 	}
 
 	public class MVCSContext : Context
@@ -33,9 +36,19 @@ namespace strange.extensions.context.impl
 			commandBinder = new CommandBinder(injectionBinder);
 		}
 
-		protected virtual void mapBindings() { }
-		internal void MapBindings() { mapBindings(); }
-		public override void AddView(object view) { injectionBinder.Inject(view); }
+		protected virtual void mapBindings()
+		{
+		}
+
+		internal void MapBindings()
+		{
+			mapBindings();
+		}
+
+		public override void AddView(object view)
+		{
+			injectionBinder.Inject(view);
+		}
 	}
 }
 
@@ -49,13 +62,21 @@ namespace strange.extensions.mediation.impl
 
 		protected virtual void Awake()
 		{
-			if (Context.firstContext == null) { Debug.LogWarning(GetType().Name + ": no context to register with"); return; }
+			if (Context.firstContext == null)
+			{
+				Debug.LogWarning(GetType().Name + ": no context to register with");
+				return;
+			}
 			Context.firstContext.AddView(this);
 			registeredWithContext = true;
 		}
 
-		protected virtual void Start() { }
+		protected virtual void Start()
+		{
+		}
 
-		protected virtual void OnDestroy() { }
+		protected virtual void OnDestroy()
+		{
+		}
 	}
 }

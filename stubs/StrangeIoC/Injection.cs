@@ -9,7 +9,9 @@ namespace strange.extensions.injector.api
 {
 	public class InjectionException : Exception
 	{
-		public InjectionException(string message) : base(message) { }
+		public InjectionException(string message) : base(message)
+		{
+		}
 	}
 }
 
@@ -26,23 +28,49 @@ namespace strange.extensions.injector.impl
 		internal object instance;
 		internal InjectionBinding previous;
 
-		internal InjectionBinding(Type key) { concrete = key; }
+		internal InjectionBinding(Type key)
+		{
+			concrete = key;
+		}
 
-		public InjectionBinding To<U>() { concrete = typeof(U); instance = null; return this; }
-		public InjectionBinding ToValue(object o) { value = o; valueInjected = false; return this; }
-		public InjectionBinding ToSingleton() { singleton = true; return this; }
+		public InjectionBinding To<U>()
+		{
+			concrete = typeof(U);
+			instance = null;
+			return this;
+		}
+
+		public InjectionBinding ToValue(object o)
+		{
+			value = o;
+			valueInjected = false;
+			return this;
+		}
+
+		public InjectionBinding ToSingleton()
+		{
+			singleton = true;
+			return this;
+		}
 	}
 
 	public class InjectionBinder
 	{
 		readonly Dictionary<(Type, object), InjectionBinding> bindings = new Dictionary<(Type, object), InjectionBinding>();
 
-		public InjectionBinding Bind<T>() { return Bind(typeof(T)); }
+		public InjectionBinding Bind<T>()
+		{
+			return Bind(typeof(T));
+		}
 
 		public InjectionBinding Bind(Type type)
 		{
 			bindings.TryGetValue((type, null), out InjectionBinding old);
-			if (old != null && old.weak) { old.weak = false; return old; }
+			if (old != null && old.weak)
+			{
+				old.weak = false;
+				return old;
+			}
 			var b = new InjectionBinding(type) { previous = old };
 			bindings[(type, null)] = b;
 			return b;
@@ -54,31 +82,58 @@ namespace strange.extensions.injector.impl
 			return b;
 		}
 
-		public T GetInstance<T>(object name = null) { return (T)GetInstance(typeof(T), name); }
+		public T GetInstance<T>(object name = null)
+		{
+			return (T)GetInstance(typeof(T), name);
+		}
 
 		public object GetInstance(Type type, object name = null)
 		{
 			InjectionBinding b = GetBinding(type, name);
-			if (b == null) throw new InjectionException("No binding for " + type.FullName + (name != null ? " named " + name : ""));
+			if (b == null)
+			{
+				throw new InjectionException("No binding for " + type.FullName + (name != null ? " named " + name : ""));
+			}
+
 			if (b.value != null)
 			{
-				if (!b.valueInjected) { b.valueInjected = true; if (!(b.value is View)) Inject(b.value); }
+				if (!b.valueInjected)
+				{
+					b.valueInjected = true;
+					if (!(b.value is View))
+					{
+						Inject(b.value);
+					}
+				}
 				return b.value;
 			}
-			if (!b.singleton) return Create(b.concrete);
+			if (!b.singleton)
+			{
+				return Create(b.concrete);
+			}
+
 			if (typeof(Component).IsAssignableFrom(b.concrete))
 			{
 				if ((b.instance as Component) == null)
 				{
 					var found = UnityEngine.Object.FindObjectOfType(b.concrete) as Component;
 					b.instance = found;
-					if (found == null) b.instance = Create(b.concrete);
-					else if (!(found is View)) Inject(found);
+					if (found == null)
+					{
+						b.instance = Create(b.concrete);
+					}
+					else if (!(found is View))
+					{
+						Inject(found);
+					}
 				}
 				return b.instance;
 			}
 			if (b.instance == null && b.previous != null && b.previous.singleton && b.previous.value == null && b.previous.concrete == b.concrete)
+			{
 				b.instance = b.previous.instance;
+			}
+
 			if (b.instance == null)
 			{
 				b.instance = Activator.CreateInstance(b.concrete);
@@ -92,7 +147,11 @@ namespace strange.extensions.injector.impl
 			if (typeof(Component).IsAssignableFrom(t))
 			{
 				Component c = new GameObject(t.Name).AddComponent(t);
-				if (!(c is View)) Inject(c);
+				if (!(c is View))
+				{
+					Inject(c);
+				}
+
 				return c;
 			}
 			object o = Activator.CreateInstance(t);
@@ -105,7 +164,11 @@ namespace strange.extensions.injector.impl
 			foreach (PropertyInfo p in target.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
 			{
 				var attr = p.GetCustomAttribute<Inject>(true);
-				if (attr == null || !p.CanWrite) continue;
+				if (attr == null || !p.CanWrite)
+				{
+					continue;
+				}
+
 				(bool given, object v) = supply != null ? supply(p.PropertyType, attr.name) : (false, null);
 				p.SetValue(target, given ? v : GetInstance(p.PropertyType, attr.name));
 			}
@@ -114,7 +177,10 @@ namespace strange.extensions.injector.impl
 
 		internal void BindWeakSingleton(Type type)
 		{
-			if (GetBinding(type) == null) Bind(type).ToSingleton().weak = true;
+			if (GetBinding(type) == null)
+			{
+				Bind(type).ToSingleton().weak = true;
+			}
 		}
 	}
 }

@@ -12,17 +12,34 @@ using TabTale.Publishing;
 
 namespace TabTale
 {
-	public class GameContext : MVCSContext { }
+	public class GameContext : MVCSContext
+	{
+	}
 
-	public class GameRoot { public IContext context; }
+	public class GameRoot
+	{
+		public IContext context;
+	}
 
-	public class StrangeRoot { public GameRoot GameRoot; }
+	public class StrangeRoot
+	{
+		public GameRoot GameRoot;
+	}
 
 	public class ModuleContainer
 	{
 		readonly Dictionary<Type, object> modules = new Dictionary<Type, object>();
-		public void Add(object module) { modules[module.GetType()] = module; }
-		public T Get<T>() where T : class { modules.TryGetValue(typeof(T), out object m); return m as T; }
+
+		public void Add(object module)
+		{
+			modules[module.GetType()] = module;
+		}
+
+		public T Get<T>() where T : class
+		{
+			modules.TryGetValue(typeof(T), out object m);
+			return m as T;
+		}
 	}
 
 	public class GameApplication : MonoBehaviour
@@ -33,7 +50,11 @@ namespace TabTale
 
 		public static void Boot(GameContext gameContext)
 		{
-			if (Instance != null) DestroyImmediate(Instance.gameObject);
+			if (Instance != null)
+			{
+				DestroyImmediate(Instance.gameObject);
+			}
+
 			Context.firstContext = gameContext;
 			var root = new GameObject("GameApplication");
 			DontDestroyOnLoad(root);
@@ -67,7 +88,10 @@ namespace TabTale
 			ib.Bind<Analytics.AnalyticsService>().ToSingleton();
 			foreach (Type t in new[] { typeof(LocationClosedSignal), typeof(RewardedAdReadySignal), typeof(RewardedAdResultSignal),
 				typeof(RequestAppShelfSignal), typeof(PurchasesRestoredSignal), typeof(IAPPurchaseDoneSignal) })
+			{
 				ib.Bind(t).ToSingleton();
+			}
+
 			gameContext.commandBinder.Bind<RequestRestoreSignal>().To<RestorePurchasesCommand>();
 			gameContext.commandBinder.Bind<RequestRewardedAdsSignal>().To<RequestRewardedAdCommand>();
 			gameContext.MapBindings();
@@ -75,7 +99,10 @@ namespace TabTale
 
 		void Update()
 		{
-			if (Input.GetKeyDown(KeyCode.Escape)) backButtons.HandleBackButton();
+			if (Input.GetKeyDown(KeyCode.Escape))
+			{
+				backButtons.HandleBackButton();
+			}
 		}
 	}
 
@@ -84,7 +111,11 @@ namespace TabTale
 		protected override void Awake()
 		{
 			base.Awake();
-			if (!registeredWithContext) return;
+			if (!registeredWithContext)
+			{
+				return;
+			}
+
 			OnRegister();
 			AddListeners();
 		}
@@ -99,24 +130,47 @@ namespace TabTale
 			base.OnDestroy();
 		}
 
-		protected virtual void OnDisable() { }
-		protected virtual void OnRegister() { }
-		protected virtual void OnUnRegister() { }
-		protected virtual void AddListeners() { }
-		protected virtual void RemoveListeners() { }
+		protected virtual void OnDisable()
+		{
+		}
+
+		protected virtual void OnRegister()
+		{
+		}
+
+		protected virtual void OnUnRegister()
+		{
+		}
+
+		protected virtual void AddListeners()
+		{
+		}
+
+		protected virtual void RemoveListeners()
+		{
+		}
 	}
 
 	public class RestorePurchasesCommand : Command
 	{
-		[Inject] public IBillingService billingService { get; set; }
-		[Inject] public PurchasesRestoredSignal restoredSignal { get; set; }
-		public override void Execute() { restoredSignal.Dispatch(billingService.RestorePurchases()); }
+		[Inject]
+		public IBillingService billingService { get; set; }
+		[Inject]
+		public PurchasesRestoredSignal restoredSignal { get; set; }
+
+		public override void Execute()
+		{
+			restoredSignal.Dispatch(billingService.RestorePurchases());
+		}
 	}
 
 	public class RequestRewardedAdCommand : Command
 	{
-		[Inject] public GameElementData data { get; set; }
-		[Inject] public RewardedAdResultSignal resultSignal { get; set; }
+		[Inject]
+		public GameElementData data { get; set; }
+		[Inject]
+		public RewardedAdResultSignal resultSignal { get; set; }
+
 		public override void Execute()
 		{
 			Debug.Log("Rewarded ad: none available for " + data.key);

@@ -18,7 +18,11 @@ public class AppModalHandle
 
 namespace TabTale
 {
-	public enum IModalMaskType { Masked, NonMasked }
+	public enum IModalMaskType
+	{
+		Masked,
+		NonMasked
+	}
 
 	public interface IModalityManager
 	{
@@ -31,13 +35,30 @@ namespace TabTale
 		readonly List<AppModalHandle> waiting = new List<AppModalHandle>();
 		AppModalView current;
 
-		public bool IsModalPresent { get { return current != null; } }
+		public bool IsModalPresent
+		{
+			get
+			{
+				return current != null;
+			}
+		}
 
 		public void Add(AppModalHandle handle, bool queue, bool priority)
 		{
-			if (!queue && IsModalPresent) return;
-			if (priority) waiting.Insert(0, handle);
-			else waiting.Add(handle);
+			if (!queue && IsModalPresent)
+			{
+				return;
+			}
+
+			if (priority)
+			{
+				waiting.Insert(0, handle);
+			}
+			else
+			{
+				waiting.Add(handle);
+			}
+
 			OpenNext();
 		}
 
@@ -49,21 +70,40 @@ namespace TabTale
 				AppModalHandle h = waiting[0];
 				waiting.RemoveAt(0);
 				var prefab = Resources.Load<GameObject>(h.name);
-				if (prefab == null) { Debug.LogWarning("Modal '" + h.name + "' is not shipped"); continue; }
+				if (prefab == null)
+				{
+					Debug.LogWarning("Modal '" + h.name + "' is not shipped");
+					continue;
+				}
 				var go = Object.Instantiate(prefab, canvas != null ? canvas.transform : null);
 				current = go.GetComponent<AppModalView>();
-				if (current == null) current = go.AddComponent<AppModalView>();
+				if (current == null)
+				{
+					current = go.AddComponent<AppModalView>();
+				}
+
 				current.manager = this;
-				if (canvas != null) canvas.mask.SetActive(h.maskType == IModalMaskType.Masked);
+				if (canvas != null)
+				{
+					canvas.mask.SetActive(h.maskType == IModalMaskType.Masked);
+				}
 			}
 		}
 
 		internal void Closed(AppModalView view)
 		{
-			if (!ReferenceEquals(view, current)) return;
+			if (!ReferenceEquals(view, current))
+			{
+				return;
+			}
+
 			current = null;
 			var canvas = Object.FindObjectOfType<ModalsCanvas>();
-			if (canvas != null) canvas.mask.SetActive(false);
+			if (canvas != null)
+			{
+				canvas.mask.SetActive(false);
+			}
+
 			OpenNext();
 		}
 	}
@@ -74,13 +114,20 @@ namespace TabTale
 
 		public void Close()
 		{
-			if (manager != null) manager.Closed(this);
+			if (manager != null)
+			{
+				manager.Closed(this);
+			}
+
 			Destroy(gameObject);
 		}
 
 		void OnDestroy()
 		{
-			if (manager != null) manager.Closed(this);
+			if (manager != null)
+			{
+				manager.Closed(this);
+			}
 		}
 	}
 

@@ -6,13 +6,25 @@ using strange.extensions.signal.impl;
 
 namespace TabTale.Publishing
 {
-	public enum ApplicationLocation { SceneTransitions, Interstitial, MoreApps }
+	public enum ApplicationLocation
+	{
+		SceneTransitions,
+		Interstitial,
+		MoreApps
+	}
 
-	public class LocationResult { public ApplicationLocation location; }
+	public class LocationResult
+	{
+		public ApplicationLocation location;
+	}
 
-	public class LocationClosedSignal : Signal<LocationResult> { }
+	public class LocationClosedSignal : Signal<LocationResult>
+	{
+	}
 
-	public class RequestAppShelfSignal : Signal { }
+	public class RequestAppShelfSignal : Signal
+	{
+	}
 
 	public interface ILocationManager
 	{
@@ -22,8 +34,13 @@ namespace TabTale.Publishing
 
 	public class LocationManager : ILocationManager
 	{
-		[Inject] public LocationClosedSignal closedSignal { get; set; }
-		public bool IsReady(ApplicationLocation location) { return false; }
+		[Inject]
+		public LocationClosedSignal closedSignal { get; set; }
+
+		public bool IsReady(ApplicationLocation location)
+		{
+			return false;
+		}
 
 		public void Show(ApplicationLocation location)
 		{
@@ -39,7 +56,10 @@ namespace TabTale.Publishing
 
 	public class RewardedAds : IRewardedAds
 	{
-		public bool IsAdReady() { return false; }
+		public bool IsAdReady()
+		{
+			return false;
+		}
 	}
 }
 
@@ -47,41 +67,87 @@ namespace TabTale.Analytics
 {
 	public class AnalyticsService
 	{
-		public void LogEvent(string name, Dictionary<string, object> parameters, bool timed) { Keep((timed ? "start " : "") + name, parameters); }
-		public void EndLogEvent(string name, Dictionary<string, object> parameters) { Keep("end " + name, parameters); }
+		public void LogEvent(string name, Dictionary<string, object> parameters, bool timed)
+		{
+			Keep((timed ? "start " : "") + name, parameters);
+		}
+
+		public void EndLogEvent(string name, Dictionary<string, object> parameters)
+		{
+			Keep("end " + name, parameters);
+		}
 
 		void Keep(string name, Dictionary<string, object> parameters)
 		{
 			var parts = new List<string>();
-			foreach (var p in parameters) parts.Add(p.Key + "=" + p.Value);
+			foreach (var p in parameters)
+			{
+				parts.Add(p.Key + "=" + p.Value);
+			}
+
 			string line = "Analytics: " + name + " {" + string.Join(", ", parts) + "}";
 			Debug.Log(line);
 		}
 	}
 }
 
-namespace TabTale.Published { }
-namespace TabTale.Plugins.Ads { }
-namespace TabTale.CommonPlugins { }
-namespace TabTale.Coppa { }
+namespace TabTale.Published
+{
+}
+
+namespace TabTale.Plugins.Ads
+{
+}
+
+namespace TabTale.CommonPlugins
+{
+}
+
+namespace TabTale.Coppa
+{
+}
 
 namespace TabTale
 {
-	public class RewardedAdReadySignal : Signal<bool> { }
-	public class RewardedAdResultSignal : Signal<bool, GameElementData> { }
-	public class RequestRewardedAdsSignal : Signal<GameElementData> { }
-	public class RequestRestoreSignal : Signal { }
-	public class PurchasesRestoredSignal : Signal<bool> { }
+	public class RewardedAdReadySignal : Signal<bool>
+	{
+	}
 
-	public enum PurchaseIAPResultCode { PURCHASE_SUCCESS }
-	public enum BillerErrors { TABTALE_BILLING_NONE }
+	public class RewardedAdResultSignal : Signal<bool, GameElementData>
+	{
+	}
+
+	public class RequestRewardedAdsSignal : Signal<GameElementData>
+	{
+	}
+
+	public class RequestRestoreSignal : Signal
+	{
+	}
+
+	public class PurchasesRestoredSignal : Signal<bool>
+	{
+	}
+
+	public enum PurchaseIAPResultCode
+	{
+		PURCHASE_SUCCESS
+	}
+
+	public enum BillerErrors
+	{
+		TABTALE_BILLING_NONE
+	}
 
 	public static class PurchaseResultType
 	{
 		public const PurchaseIAPResultCode Succeed = PurchaseIAPResultCode.PURCHASE_SUCCESS;
 	}
 
-	public class InAppPurchasableItem { public string id; }
+	public class InAppPurchasableItem
+	{
+		public string id;
+	}
 
 	public interface IBillingService
 	{
@@ -91,7 +157,10 @@ namespace TabTale
 
 	public class BillingService : IBillingService
 	{
-		public bool IsPurchased(string iapId) { return false; }
+		public bool IsPurchased(string iapId)
+		{
+			return false;
+		}
 
 		public bool RestorePurchases()
 		{

@@ -26,12 +26,19 @@ namespace TabTale
 			listeners.Add(listener);
 		}
 
-		public void RemoveListener(IBackButtonListener listener) { listeners.Remove(listener); }
+		public void RemoveListener(IBackButtonListener listener)
+		{
+			listeners.Remove(listener);
+		}
 
 		public void HandleBackButton()
 		{
 			listeners.RemoveAll(l => l is Object o && o == null);
-			if (listeners.Count > 0 && listeners[listeners.Count - 1].HandleBackButtonPress()) return;
+			if (listeners.Count > 0 && listeners[listeners.Count - 1].HandleBackButtonPress())
+			{
+				return;
+			}
+
 			DefaultBackButtonAction();
 		}
 
@@ -42,24 +49,44 @@ namespace TabTale
 		}
 	}
 
-	public enum RateUsDialogResult { Rate, Close }
+	public enum RateUsDialogResult
+	{
+		Rate,
+		Close
+	}
 
-	public interface IRateUsService { }
+	public interface IRateUsService
+	{
+	}
 
 	public class RateUsStateData : IStateData
 	{
 		public bool neverShow;
-		public string GetStateName() { return "RateUsState"; }
+
+		public string GetStateName()
+		{
+			return "RateUsState";
+		}
 	}
 
 	public class RateUsService : StateModel<RateUsStateData>, IRateUsService
 	{
-		public bool NeverShow { get { return _data.neverShow; } }
+		public bool NeverShow
+		{
+			get
+			{
+				return _data.neverShow;
+			}
+		}
 
 		public void DialogResultEvent(RateUsDialogResult result, bool neverShowAgain)
 		{
 			Debug.Log("Rate us: " + result);
-			if (!neverShowAgain || _data.neverShow) return;
+			if (!neverShowAgain || _data.neverShow)
+			{
+				return;
+			}
+
 			_data.neverShow = true;
 			Save();
 		}
@@ -67,6 +94,9 @@ namespace TabTale
 
 	public class NetworkCheck
 	{
-		public bool HasInternetConnection() { return Application.internetReachability != NetworkReachability.NotReachable; }
+		public bool HasInternetConnection()
+		{
+			return Application.internetReachability != NetworkReachability.NotReachable;
+		}
 	}
 }

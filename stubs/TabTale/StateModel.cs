@@ -21,22 +21,41 @@ namespace TabTale
 		{
 			get
 			{
-				if (data == null) Load();
+				if (data == null)
+				{
+					Load();
+				}
+
 				return data;
 			}
 		}
 
-		string FilePath { get { return Path.Combine(Application.persistentDataPath, new T().GetStateName() + ".json"); } }
+		string FilePath
+		{
+			get
+			{
+				return Path.Combine(Application.persistentDataPath, new T().GetStateName() + ".json");
+			}
+		}
 
 		void Load()
 		{
 			string path = FilePath;
 			if (File.Exists(path))
 			{
-				try { data = JsonMapper.ToObject<T>(File.ReadAllText(path)); }
-				catch (Exception e) { Debug.LogWarning("State file " + path + " unreadable: " + e.Message); }
+				try
+				{
+					data = JsonMapper.ToObject<T>(File.ReadAllText(path));
+				}
+				catch (Exception e)
+				{
+					Debug.LogWarning("State file " + path + " unreadable: " + e.Message);
+				}
 			}
-			if (data == null) data = new T();
+			if (data == null)
+			{
+				data = new T();
+			}
 		}
 
 		public void Save()
@@ -49,7 +68,11 @@ namespace TabTale
 	public class InventoryStateData : IStateData
 	{
 		public Dictionary<string, int> items = new Dictionary<string, int>();
-		public string GetStateName() { return "InventoryState"; }
+
+		public string GetStateName()
+		{
+			return "InventoryState";
+		}
 	}
 
 	public class InventoryStateModel : StateModel<InventoryStateData>
@@ -69,12 +92,20 @@ namespace TabTale
 
 	public class IAPConfigModel
 	{
-		public string GetIAPId(string key) { return key; }
+		public string GetIAPId(string key)
+		{
+			return key;
+		}
 	}
 
-	public class GenericPropertyData { }
+	public class GenericPropertyData
+	{
+	}
 
-	public enum GameElementType { State }
+	public enum GameElementType
+	{
+		State
+	}
 
 	public class GameElementData
 	{
@@ -92,7 +123,14 @@ namespace TabTale
 
 	public static class CollectionExtensions
 	{
-		public static string ArrayString<T>(this IEnumerable<T> items) { return "[" + string.Join(", ", items) + "]"; }
-		public static List<T> Clone<T>(this List<T> items) { return new List<T>(items); }
+		public static string ArrayString<T>(this IEnumerable<T> items)
+		{
+			return "[" + string.Join(", ", items) + "]";
+		}
+
+		public static List<T> Clone<T>(this List<T> items)
+		{
+			return new List<T>(items);
+		}
 	}
 }
