@@ -10,19 +10,31 @@ namespace strange.extensions.command.impl
 	public class Command
 	{
 		public bool retain { get; private set; }
-		public bool failed { get; private set; }
-		public virtual void Execute() { }
-		public void Retain() { retain = true; }
-		public void Release() { retain = false; }
-		public void Fail() { failed = true; }
+
+		public virtual void Execute()
+		{
+		}
+
+		public void Retain()
+		{
+			retain = true;
+		}
+
+		public void Release()
+		{
+			retain = false;
+		}
 	}
 
 	public class CommandBinding
 	{
 		internal readonly List<Type> commands = new List<Type>();
-		internal bool once;
-		public CommandBinding To<C>() where C : Command { commands.Add(typeof(C)); return this; }
-		public CommandBinding Once() { once = true; return this; }
+
+		public CommandBinding To<C>() where C : Command
+		{
+			commands.Add(typeof(C));
+			return this;
+		}
 	}
 
 	public class CommandBinder
@@ -33,23 +45,27 @@ namespace strange.extensions.command.impl
 		/// <summary>Told of each command just before it executes (the Player prints it).</summary>
 		public static Action<Command> Executing;
 
-		public CommandBinder(InjectionBinder injectionBinder) { this.injectionBinder = injectionBinder; }
+		public CommandBinder(InjectionBinder injectionBinder)
+		{
+			this.injectionBinder = injectionBinder;
+		}
 
-		public CommandBinding Bind<S>() where S : IBaseSignal { return Bind(typeof(S)); }
+		public CommandBinding Bind<S>() where S : IBaseSignal
+		{
+			return Bind(typeof(S));
+		}
 
 		public CommandBinding Bind(Type signalType)
 		{
-			if (bindings.TryGetValue(signalType, out CommandBinding b)) return b;
+			if (bindings.TryGetValue(signalType, out CommandBinding b))
+			{
+				return b;
+			}
+
 			b = bindings[signalType] = new CommandBinding();
 			injectionBinder.BindWeakSingleton(signalType);
 			var signal = (IBaseSignal)injectionBinder.GetInstance(signalType);
-			Action<IBaseSignal, object[]> react = null;
-			react = (s, args) =>
-			{
-				if (b.once) { s.RemoveListener(react); bindings.Remove(signalType); }
-				Run(b, s.GetTypes(), args);
-			};
-			signal.AddListener(react);
+			signal.AddListener((s, args) => Run(b, s.GetTypes(), args));
 			return b;
 		}
 
@@ -62,12 +78,18 @@ namespace strange.extensions.command.impl
 				injectionBinder.Inject(cmd, (type, name) =>
 				{
 					for (int i = 0; name == null && i < args.Length; i++)
-						if (!used[i] && types[i] == type) { used[i] = true; return (true, args[i]); }
+					{
+						if (!used[i] && types[i] == type)
+						{
+							used[i] = true;
+							return (true, args[i]);
+						}
+					}
+
 					return (false, null);
 				});
 				Executing?.Invoke(cmd);
 				cmd.Execute();
-				if (cmd.failed) break;
 			}
 		}
 	}
