@@ -10,20 +10,30 @@ public class PaintingTests
 	static readonly Color32 Blank = new Color32(255, 255, 255, 255), Paint = new Color32(200, 0, 0, 255);
 	static Texture2D[] s_Blanks;
 
-	/// <summary>The PaintGame scene's manager as its scene file holds it, its blank pictures as children.</summary>
+	/// <summary>The PaintGame scene's manager as its scene file holds it: its blank pictures (2 x 2 quads 10 in front of the
+	/// camera) as children, its Select, Save and Clean buttons and its paint colour.</summary>
 	static GameManager Pictures(int count)
 	{
 		Object.DestroyImmediate(Object.FindObjectOfType<GameManager>().gameObject);
 		GameObject root = T3Kit.Child(null, "GameManager");
 		root.SetActive(false);
+		root.transform.position = new Vector3(0, 0, 10);
+		var quad = new Mesh { vertices = new[] { new Vector3(-1, -1), new Vector3(1, -1), new Vector3(-1, 1), new Vector3(1, 1) }, uv = new[] { Vector2.zero, Vector2.right, Vector2.up, Vector2.one }, triangles = new[] { 0, 2, 1, 2, 3, 1 } };
 		s_Blanks = new Texture2D[count];
 		for (int i = 0; i < count; i++)
 		{
-			s_Blanks[i] = new Texture2D(4, 4);
-			s_Blanks[i].SetPixels32(Enumerable.Repeat(Blank, 16).ToArray());
-			T3Kit.Child(root, "Picture" + i, typeof(MeshRenderer), typeof(Character)).GetComponent<MeshRenderer>().material = new Material((Shader)null) { mainTexture = s_Blanks[i] };
+			s_Blanks[i] = new Texture2D(32, 32);
+			s_Blanks[i].SetPixels32(Enumerable.Repeat(Blank, 32 * 32).ToArray());
+			GameObject picture = T3Kit.Child(root, "Picture" + i, typeof(MeshRenderer), typeof(MeshFilter), typeof(MeshCollider), typeof(Character));
+			picture.GetComponent<MeshRenderer>().material = new Material((Shader)null) { mainTexture = s_Blanks[i] };
+			picture.GetComponent<MeshFilter>().sharedMesh = quad;
+		}
+		foreach (GameButtonID id in new[] { GameButtonID.Paint_Select, GameButtonID.Paint_Save, GameButtonID.Paint_Clean })
+		{
+			T3Kit.Ui<CCButton>(id.ToString(), root).ButtonID = id;
 		}
 		var manager = root.AddComponent<GameManager>();
+		T3Kit.Set(manager, "m_PaintColor", (Color)Paint);
 		root.SetActive(true);
 		return manager;
 	}
@@ -120,6 +130,47 @@ public class PaintingTests
 		Assert.Equal(Paint, (Color32)pages[0].GetPixel(1, 1));
 		Assert.All(s_Blanks, blank => Assert.Equal(Blank, (Color32)blank.GetPixel(1, 1)));
 		Assert.True(popup == null);
+	}
+
+	static void Press(GameManager manager, GameButtonID id)
+	{
+		manager.GetComponentsInChildren<CCButton>().Single(b => b.ButtonID == id).OnPointerClick(null);
+		T3Kit.RunFrames(15);
+	}
+
+	/// <summary>Holds the mouse down on the picture at each texture coordinate in turn, then lifts it.</summary>
+	static void Drag(params Vector2[] coords)
+	{
+		foreach (Vector2 uv in coords)
+		{
+			EngineHost.SetMouse(Camera.main.WorldToScreenPoint(new Vector3(2 * uv.x - 1, 2 * uv.y - 1, 10)), true);
+			T3Kit.RunFrames(1);
+		}
+		EngineHost.SetMouse(Vector3.zero, false);
+		T3Kit.RunFrames(1);
+	}
+
+	[Fact]
+	public void TheScenesButtonsOpenTheirPopupsAndADragPaintsTheShownPictureAlongTheStrokeTillCleanBlanksIt()
+	{
+		GameManager manager = StartPainting(1);
+		foreach (GameButtonID id in new[] { GameButtonID.Paint_Select, GameButtonID.Paint_Save, GameButtonID.Paint_Clean })
+		{
+			Press(manager, id);
+		}
+		Assert.Equal(new[] { "SelectPicUI", "SavePaintPopup", "ClearPagePopup" }, TestHost.Log.Where(l => l.Contains("' is not shipped")).Select(l => l.Split('\'')[1]));
+
+		Texture2D page = (Texture2D)manager.GetComponentInChildren<Character>().GetComponent<MeshRenderer>().material.mainTexture;
+		Drag(Enumerable.Range(5, 11).Select(i => new Vector2(i / 20f, 16.5f / 32)).ToArray());
+		Color32[] pixels = page.GetPixels32();
+		Assert.All(Enumerable.Range(10, 15), x => Assert.Equal(Paint, pixels[16 * 32 + x]));
+		Assert.All(Enumerable.Range(0, pixels.Length).Where(i => !pixels[i].Equals(Blank)), i => Assert.True(Mathf.Abs(i / 32 - 16) <= 1 && i % 32 >= 8 && i % 32 <= 25, "painted off the stroke: " + i));
+
+		T3Kit.Prefab("ClearPagePopup", typeof(ClearPagePopupView));
+		Press(manager, GameButtonID.Paint_Clean);
+		Object.FindObjectOfType<ClearPagePopupView>().ClearAndDisAppear();
+		T3Kit.RunFrames(15);
+		Assert.All(page.GetPixels32(), p => Assert.Equal(Blank, p));
 	}
 
 	[Fact]
