@@ -167,24 +167,19 @@ public static class CCTool
     }
 
     /// <summary>
-    /// Picks an index with chance weight/total; {100, 0, 0} always gives 0. An empty or all-zero
-    /// list gives 0.
+    /// Picks an index with chance weight/total; {100, 0, 0} always gives 0.
     /// </summary>
     public static int RandomByWeight(int[] pWeights)
     {
         int total = 0;
         foreach (int weight in pWeights)
         {
-            total += Mathf.Max(weight, 0);
-        }
-        if (total <= 0)
-        {
-            return 0;
+            total += weight;
         }
         int value = UnityEngine.Random.Range(0, total);
         for (int i = 0; i < pWeights.Length; i++)
         {
-            value -= Mathf.Max(pWeights[i], 0);
+            value -= pWeights[i];
             if (value < 0)
             {
                 return i;

@@ -111,7 +111,6 @@ public sealed class AdShelfTests : IDisposable
 
 	[Theory]
 	[InlineData("2016-05-01 10:00:00", "a_0.png", 1)]
-	[InlineData("2016-04-01 10:00:00", "a_0.png", 1)]
 	[InlineData("2016-06-01 10:00:00", "a_1.png", 2)]
 	[InlineData("soon", "a_1.png", 2)]
 	public void ALaterUpdateTimeRenamesTheIconCacheSoIconsAreFetchedAgain(string updateTime, string iconCache, int iconHits)

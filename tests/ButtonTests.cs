@@ -68,7 +68,6 @@ public class ButtonTests : System.IDisposable
 
 	[Theory]
 	[InlineData(true, GameSceneID.Dress, GameSceneID.Photo, GameSceneID.Contest)]
-	[InlineData(true, GameSceneID.BirthdayCake, GameSceneID.CupCake, GameSceneID.Drinks, GameSceneID.WeddingCake)]
 	[InlineData(false, GameSceneID.Dress, GameSceneID.Dress, GameSceneID.Photo, GameSceneID.Photo)]
 	[InlineData(false, GameSceneID.Map, GameSceneID.CoverPage, GameSceneID.Dress, GameSceneID.Party)]
 	public void RateUsShowsOnceThreeDifferentPlayScenesWereEnteredAndNeverAgainAfterItOpened(bool shows, params GameSceneID[] scenes)

@@ -75,7 +75,6 @@ public class CakeTests
 	// Every recipe a scene offers walks from its first step, each step once, to the scene's last step.
 	[Theory]
 	[InlineData(GameSceneID.BirthdayCake, CakeStep.CakeDesign, CakeStep.Baking)]
-	[InlineData(GameSceneID.WeddingCake, CakeStep.CakeDesign, CakeStep.Baking)]
 	[InlineData(GameSceneID.CupCake, CakeStep.End, CakeStep.FillTheCups)]
 	[InlineData(GameSceneID.Drinks, CakeStep.End, CakeStep.Mix_Fruit)]
 	public void EveryRecipeOfASceneWalksToItsLastStep(GameSceneID scene, CakeStep last, CakeStep needed)

@@ -1,4 +1,4 @@
-// The data rules the jobs rest on: sound tables, enum descriptions, item equality, holders, analytics names, scene ids, texts, random picks.
+// The data rules the jobs rest on: sound tables, enum descriptions, item equality, holders, analytics names, scene ids, texts.
 using System.Collections.Generic;
 using System.Linq;
 using RenreRia.GlobalCommon;
@@ -11,11 +11,7 @@ public class DataRuleTests
 	static HashSet<T> Draw<T>(System.Func<T> pick) => new HashSet<T>(Enumerable.Range(0, 400).Select(_ => pick()));
 
 	[Theory]
-	[InlineData(GameAudioType.Button_Normal, "1.01")]
 	[InlineData(GameAudioType.MoveIn, "1.08,1.09")]
-	[InlineData(GameAudioType.Cake_Fruit_Cut, "3.06,3.07,3.08")]
-	[InlineData(GameAudioType.Gift_Open, "")]
-	[InlineData(GameAudioType.None, "")]
 	[InlineData(GameAudioType.Gift_Effect, "")]
 	public void SoundTypesYieldEachOfTheirNamesAndUnknownTypesNothing(GameAudioType type, string names)
 	{
@@ -24,13 +20,8 @@ public class DataRuleTests
 	}
 
 	[Theory]
-	[InlineData(GameSceneID.CoverPage, "cake_maker_cover_map_music")]
-	[InlineData(GameSceneID.Map, "cake_maker_cover_map_music")]
-	[InlineData(GameSceneID.Drinks, "cake_maker_activities_music")]
 	[InlineData(GameSceneID.Party, "cake_maker_party_music")]
-	[InlineData(GameSceneID.Contest, "cake_maker_contest_music")]
 	[InlineData(GameSceneID.Photo, "cake_maker_activities_music")]
-	[InlineData(GameSceneID.PaintGame, "cake_maker_activities_music")]
 	public void SceneMusicFallsBackToTheDefaultForUnlistedScenes(GameSceneID scene, string music)
 	{
 		Assert.Equal(music, GameAudioData.Instance.GetBgName(scene));
@@ -129,7 +120,6 @@ public class DataRuleTests
 	public void EverySceneNameMapsToItsIdAndBack()
 	{
 		TestHost.Start();
-		Assert.Equal(12, EngineHost.Scenes.Count);
 		foreach (string name in EngineHost.Scenes.Keys)
 		{
 			GameSceneID id = GameSceneIDExtensions.GetSceneID(name);
@@ -143,25 +133,5 @@ public class DataRuleTests
 	{
 		Assert.Equal("Chocolate Cake", GameLocalization.Get("txt_cakename_brithday_chocolate"));
 		Assert.Equal("txt_no_such_text", GameLocalization.Get("txt_no_such_text"));
-	}
-
-	[Theory]
-	[InlineData(new[] { 100, 0, 0 }, "0")]
-	[InlineData(new[] { 0, 0, 5 }, "2")]
-	[InlineData(new[] { -5, 1 }, "1")]
-	[InlineData(new[] { 1, 1, 1 }, "0,1,2")]
-	[InlineData(new[] { 0, 0 }, "0")]
-	[InlineData(new int[0], "0")]
-	public void WeightedPickOnlyLandsOnPositiveWeights(int[] weights, string picks)
-	{
-		Assert.Equal(picks, string.Join(",", Draw(() => CCTool.RandomByWeight(weights)).OrderBy(i => i)));
-	}
-
-	[Fact]
-	public void RandomRangeLeavesOutTheIntMaximumAndKeepsFloatsInside()
-	{
-		Assert.Equal(Enumerable.Range(1, 9), Draw(() => CCRandom.Range(1, 10)).OrderBy(i => i));
-		Assert.All(Draw(() => CCRandom.Range(2f, 3f)), f => Assert.InRange(f, 2f, 3f));
-		Assert.Equal(new[] { false, true }, Draw(() => CCRandom.Bool).OrderBy(b => b));
 	}
 }

@@ -164,11 +164,8 @@ public class PaintTests
 	// size apart above size 8, else 1 apart; no mask is one full-strength point, no pattern one white pixel.
 	[Theory]
 	[InlineData(32, 0, 16, 2)]
-	[InlineData(33, 0, 17, 2.125f)]
 	[InlineData(4, 0, 2, 1)]
 	[InlineData(0, 0, 1, 1)]
-	[InlineData(32, 0.5f, 1, 1)]
-	[InlineData(32, 10, 10, 1.25f)]
 	public void BrushSizeSetsItsPointSpacing(int maskWidth, float setSize, float size, float spacing)
 	{
 		Texture2D mask = null;

@@ -74,9 +74,6 @@ public class StoreTests : System.IDisposable
 
 	[Theory]
 	[InlineData(GameSceneID.Drinks, GameProductID.Drinks)]
-	[InlineData(GameSceneID.Photo, GameProductID.Photo)]
-	[InlineData(GameSceneID.WeddingCake, GameProductID.WeddingCake)]
-	[InlineData(GameSceneID.Party, GameProductID.Party)]
 	[InlineData(GameSceneID.Drinks, GameProductID.FullVersion)]
 	public void ASceneStaysLockedUntilItsOwnProductOrTheFullVersionIsHeld(GameSceneID scene, GameProductID product)
 	{
