@@ -2,19 +2,16 @@
  * The painting scene's manager. Its Character children are the pictures, in order; only the
  * picture at Character.currentCharacterIndex is shown. The picture-selection popup switches
  * pictures through ChangeCharacter, and the clear-page popup blanks the shown one. Its CCButton
- * children open the picture choice, the save popup and the clear-page popup, and a drag across
- * the shown picture paints its page in m_PaintColor along the stroke.
+ * children open the picture choice, the save popup and the clear-page popup (the others are the
+ * scene base's), and a drag across the shown picture paints its page in m_PaintColor along the stroke.
  */
 using System.Collections.Generic;
 using TabTale;
 using TabTale.Zenmenia;
 using UnityEngine;
 
-public class GameManager : GameView
+public class GameManager : CCSceneBase
 {
-    [Inject]
-    public GameMainController m_MainController { get; set; }
-
     [Inject]
     public GameShowSelectPicSignal m_ShowSelectPicSignal { get; set; }
 
@@ -38,10 +35,6 @@ public class GameManager : GameView
     {
         base.Start();
         ChangeCharacter(Character.currentCharacterIndex);
-        foreach (CCButton btn in GetComponentsInChildren<CCButton>())
-        {
-            btn.onClick += OnButtonClick;
-        }
     }
 
     protected override void AddListeners()
@@ -56,7 +49,7 @@ public class GameManager : GameView
         base.RemoveListeners();
     }
 
-    private void OnButtonClick(CCButton button)
+    protected override void OnButtonClick(CCButton button)
     {
         switch (button.ButtonID)
         {
@@ -70,6 +63,7 @@ public class GameManager : GameView
             m_MainController.ShowPopup("ClearPagePopup");
             break;
         default:
+            base.OnButtonClick(button);
             break;
         }
     }

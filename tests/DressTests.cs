@@ -11,8 +11,7 @@ using Xunit;
 
 /// <summary>
 /// Builds what the game's unshipped prefabs and scene files would hold. A prefab is kept under an inactive holder (so it
-/// never wakes) and handed to Resources.Load under its path, as the asset database would, again after each
-/// Resources.UnloadUnusedAssets the game calls.
+/// never wakes) and handed to Resources.Load under its path, as the asset database would.
 /// </summary>
 static class T3Kit
 {
@@ -20,34 +19,23 @@ static class T3Kit
 	static readonly Dictionary<(string, Type), UnityEngine.Object> s_Assets = new Dictionary<(string, Type), UnityEngine.Object>();
 	static readonly IDictionary s_Loaded = (IDictionary)typeof(Resources).GetField("s_Loaded", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
 
-	class Keeper : MonoBehaviour
-	{
-		void Update() => Restore();
-	}
-
-	static void Restore()
-	{
-		foreach (var asset in s_Assets)
-		{
-			s_Loaded[asset.Key] = asset.Value;
-		}
-	}
-
 	public static void RunFrames(int frames)
 	{
 		EngineHost.RunFrames(frames);
-		Restore();
 	}
 
 	public static GameObject Prefab(string path, params Type[] components)
 	{
 		if (s_Store == null)
 		{
+			foreach (var key in s_Assets.Keys)
+			{
+				s_Loaded.Remove(key);
+			}
 			s_Assets.Clear();
 			s_Store = new GameObject("Assets");
 			s_Store.SetActive(false);
 			UnityEngine.Object.DontDestroyOnLoad(s_Store);
-			UnityEngine.Object.DontDestroyOnLoad(new GameObject("AssetKeeper", typeof(Keeper)));
 		}
 		var go = Child(s_Store, path.Substring(path.LastIndexOf('/') + 1), components);
 		Asset(path, go);

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using TabTale;
+using TabTale.Zenmenia;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -11,7 +12,7 @@ public class PaintingTests
 	static Texture2D[] s_Blanks;
 
 	/// <summary>The PaintGame scene's manager as its scene file holds it: its blank pictures (2 x 2 quads 10 in front of the
-	/// camera) as children, its Select, Save and Clean buttons and its paint colour.</summary>
+	/// camera) as children, its Select, Save, Clean and Back buttons, its paint colour and the map as the scene Back goes to.</summary>
 	static GameManager Pictures(int count)
 	{
 		Object.DestroyImmediate(Object.FindObjectOfType<GameManager>().gameObject);
@@ -28,12 +29,13 @@ public class PaintingTests
 			picture.GetComponent<MeshRenderer>().material = new Material((Shader)null) { mainTexture = s_Blanks[i] };
 			picture.GetComponent<MeshFilter>().sharedMesh = quad;
 		}
-		foreach (GameButtonID id in new[] { GameButtonID.Paint_Select, GameButtonID.Paint_Save, GameButtonID.Paint_Clean })
+		foreach (GameButtonID id in new[] { GameButtonID.Paint_Select, GameButtonID.Paint_Save, GameButtonID.Paint_Clean, GameButtonID.Scene_Back })
 		{
 			T3Kit.Ui<CCButton>(id.ToString(), root).ButtonID = id;
 		}
 		var manager = root.AddComponent<GameManager>();
 		T3Kit.Set(manager, "m_PaintColor", (Color)Paint);
+		manager.NextSceneID = GameSceneID.Map;
 		root.SetActive(true);
 		return manager;
 	}
@@ -42,6 +44,7 @@ public class PaintingTests
 	{
 		Character.currentCharacterIndex = shown;
 		TestHost.Start("PaintGame", 0);
+		T3Kit.CharacterPrefabs();
 		GameManager manager = null;
 		T3Kit.InScene("PaintGame", () => manager = Pictures(3));
 		T3Kit.RunFrames(2);
@@ -194,5 +197,20 @@ public class PaintingTests
 		Assert.True(file.LoadImage(File.ReadAllBytes(saved)));
 		Assert.Equal((1024, 768), (file.width, file.height));
 		Assert.Null(Object.FindObjectOfType<SavePaintPopup>());
+	}
+
+	[Fact]
+	public void BackLeavesThePaintingForTheMapAndTheVisitCountsForRateUs()
+	{
+		GameData.Instance.CurSceneID = GameSceneID.PaintGame;
+		GameManager manager = StartPainting(0);
+		T3Kit.Prefab("LocalFramework/UI Scene Transition", typeof(SceneSwitchControl));
+
+		Press(manager, GameButtonID.Scene_Back);
+		T3Kit.RunFrames(120);
+
+		Assert.Equal(GameSceneID.Map, GameData.Instance.CurSceneID);
+		Assert.NotNull(Object.FindObjectOfType<MapSceneManager>());
+		Assert.Contains(GameSceneID.PaintGame, T3Kit.Get<System.Collections.Generic.List<GameSceneID>>(GameData.Instance, "RateusSceneList"));
 	}
 }

@@ -75,9 +75,9 @@ namespace UnityEngine
 		{
 		}
 
+		// Nothing is dropped: Resources.Load after it finds the same assets again, as Unity's does.
 		public static AsyncOperation UnloadUnusedAssets()
 		{
-			s_Loaded.Clear();
 			return new AsyncOperation();
 		}
 	}
