@@ -44,11 +44,11 @@ public class AssetTests
 				.Select(n => "{\"categoryType\":0,\"jsonFilePathByLocal\":\"/assets_config/" + n + ".json\"}"));
 			File.WriteAllText(Path.Combine(config, "TallenorDressAssetsHolder.json"), "{\"version\":1,\"dessCategoryHoldersList\":[" + list + "]}");
 		}
+		TestHost.Start();
 		object baseDir = AppContext.GetData("APP_CONTEXT_BASE_DIRECTORY");
 		AppContext.SetData("APP_CONTEXT_BASE_DIRECTORY", root);
 		try
 		{
-			TestHost.Start();
 			var manager = TallenorAssetsManager.instance;
 			EngineHost.RunFrames(5);
 
