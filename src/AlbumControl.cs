@@ -121,6 +121,11 @@ public class AlbumControl : GameView {
 				mBookPhotos[i%4].material.SetTexture("_MainTex", tex);
 				mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = paths[i];
 			}
+			else
+			{
+				this.mBookPhotos[i%4].material.SetTexture("_MainTex", mOriTex);
+				this.mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = string.Empty;
+			}
 		}
 	}
 	
@@ -217,6 +222,11 @@ public class AlbumControl : GameView {
 				mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = paths[i];
                 tex = null;
 			}
+			else
+			{
+				this.mBookPhotos[i%4].material.SetTexture("_MainTex", mOriTex);
+				this.mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = string.Empty;
+			}
 		}
 		for(int i = (this.curPage-2)*4 + 2; i < (this.curPage-1)*4; i++ )
 		{
@@ -274,6 +284,11 @@ public class AlbumControl : GameView {
 				mBookPhotos[i%4].material.SetTexture("_MainTex", tex);
 				mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = paths[i];
 			}
+			else
+			{
+				this.mBookPhotos[i%4].material.SetTexture("_MainTex", mOriTex);
+				this.mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = string.Empty;
+			}
 		}
         tex = null;
 	}
@@ -301,6 +316,11 @@ public class AlbumControl : GameView {
 				mBookPhotos[i%4].material.SetTexture("_MainTex", tex);
 				mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = paths[i];
                 tex = null;
+			}
+			else
+			{
+				this.mBookPhotos[i%4].material.SetTexture("_MainTex", mOriTex);
+				this.mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = string.Empty;
 			}
 		}
 		for(int i = (this.curPage)*4; i < (this.curPage+1)*4 - 2; i++)
@@ -359,6 +379,11 @@ public class AlbumControl : GameView {
 				mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = paths[i];
 				tex = null;
 			}
+			else
+			{
+				this.mBookPhotos[i%4].material.SetTexture("_MainTex", mOriTex);
+				this.mBookPhotos[i%4].GetComponent<AlbumPhotoMananger>().photoPath = string.Empty;
+			}
 		}
 	}
 	
@@ -415,11 +440,11 @@ public class AlbumControl : GameView {
 	#region SHOW AND SAVE CAKE PHOTO
 	private void ShowDetailPicPopup(string pPath)
 	{
-		m_InShowDialog = true;
 		string str = pPath + ".png";
-		closeBtn.enabled = false;
 		if(System.IO.File.Exists(str))
 		{
+			m_InShowDialog = true;
+			closeBtn.enabled = false;
 			Texture tex = CCTool.GetTexture(str);
 			detailImage.texture = tex;
             tex = null;
