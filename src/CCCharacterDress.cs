@@ -156,6 +156,10 @@ public class CCCharacterDress : MonoBehaviour {
         {
             return;
         }
+        if (m_DressObject.ContainsKey(type))
+        {
+            Destroy(m_DressObject[type]);
+        }
         SkinnedMeshRenderer smrs = obj.GetComponentInChildren<SkinnedMeshRenderer>();
 		smrs.updateWhenOffscreen = true;
 		BindBone(smrs);
