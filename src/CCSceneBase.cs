@@ -280,10 +280,6 @@ public class CCSceneBase : GameView, IBackButtonListener
         if (m_Record.FirstTimeFlow)
         {
             pFirstTimeFlow = "1_Progress";
-            if (isDoneClick)
-            {
-                m_Record.SceneEntryTimes++;
-            }
         }
         else if (m_GameData.lastSceneId == GameSceneID.Map)
         {
@@ -292,10 +288,6 @@ public class CCSceneBase : GameView, IBackButtonListener
         else
         {
             pFirstTimeFlow = "2_Progress";
-            if (isDoneClick)
-            {
-                m_Record.SceneEntryTimes++;
-            }
         }
 
         CCFlurry.AppClosed(newTargetSceneName, pFirstTimeFlow, m_Record.SceneEntryTimes.ToString());
