@@ -133,7 +133,7 @@ public class CCSound
 		
 		AudioClip clip = Resources.Load(pAudioName, typeof(AudioClip)) as AudioClip;
 		if( clip == null){ return; }
-		if(source.clip!=null&&source.clip.name==pAudioName)
+		if(source.clip!=null&&source.clip.name==clip.name)
 		{
 			if(source.loop){// if source has a loop clip, it can not use read source which has loop clip, so just return so because it is useless ,if user want to change loop status, they need to load a new source.
 				return ;
