@@ -115,12 +115,15 @@ public class CakeAppleCutControl : CCDragGameView
 
         if (shotter01 == shotter02)
         {
-            shotter01.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
+            if (shotter01 != null)
+                shotter01.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
         }
         else
         {
-            shotter01.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
-            shotter02.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
+            if (shotter01 != null)
+                shotter01.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
+            if (shotter02 != null)
+                shotter02.TestSplit(new Plane(m_CutPlane.right, m_CutPlane.position));
         }
 
         return;
