@@ -123,6 +123,10 @@ public class CakeCupButton : CCScrollDragButton {
 					m_CupTouchSingal.Dispatch();
 				}
 			}
+			else
+			{
+				Destroy(m_CupCakePour.gameObject);
+			}
 		}
 		else
 		{
