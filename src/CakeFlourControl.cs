@@ -355,7 +355,7 @@ public class CakeFlourControl : GameView
 	{
 
 		while (true) {
-			if (m_InGuide || m_OnDrag) {
+			if (m_InGuide || m_InDrag) {
 				m_InWait = false;
 			} else {
 				if (!m_InWait) {
