@@ -144,7 +144,7 @@ public class CakeFlourcupPourControl : GameView
 
         StartCoroutine(CCTool.WaitPlaySound(GameAudioType.Cake_Flour_Pour_PipingBag, 3f / 9f));
         m_DragAnimation.Play();
-        yield return m_PlayAnimation.WaitForPlay();
+        yield return m_DragAnimation.WaitForPlay();
 
         m_DragCollider.gameObject.SetActive(false);
 
