@@ -67,7 +67,7 @@ public class CakeGuide : MonoBehaviour
         m_FrameCount = 0;
         m_GuideImage = m_DragGuide;
         m_GuideImage.transform.position = startPos;
-        m_GuideImage.transform.rotation = Quaternion.FromToRotation(startPos, endPos - startPos);
+        m_GuideImage.transform.rotation = Quaternion.FromToRotation(Vector3.left, endPos - startPos);
         m_GuideImage.gameObject.SetActive(true);
         if (m_FadeCoroutine != null)
             StopCoroutine(m_FadeCoroutine);
@@ -80,7 +80,7 @@ public class CakeGuide : MonoBehaviour
         m_FrameCount = 0;
         m_GuideImage = m_DragGuide;
         m_GuideImage.transform.position = startPos;
-        m_GuideImage.transform.rotation = Quaternion.FromToRotation(rotate_start, rotate_end - rotate_start);
+        m_GuideImage.transform.rotation = Quaternion.FromToRotation(Vector3.left, rotate_end - rotate_start);
         m_GuideImage.gameObject.SetActive(true);
         if (m_FadeCoroutine != null)
             StopCoroutine(m_FadeCoroutine);
@@ -116,6 +116,8 @@ public class CakeGuide : MonoBehaviour
         m_FrameCount = 0;
         m_GuideImage = m_RotateGuide;
         m_GuideImage.gameObject.SetActive(true);
+        if (m_FadeCoroutine != null)
+            StopCoroutine(m_FadeCoroutine);
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 
@@ -127,6 +129,8 @@ public class CakeGuide : MonoBehaviour
         m_GuideImage.transform.position = pos;
         m_GuideImage = m_RotateGuide;
         m_GuideImage.gameObject.SetActive(true);
+        if (m_FadeCoroutine != null)
+            StopCoroutine(m_FadeCoroutine);
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 
@@ -138,6 +142,8 @@ public class CakeGuide : MonoBehaviour
         m_GuideImage.transform.position = pos;
         m_GuideImage = m_LayRotateGuide;
         m_GuideImage.gameObject.SetActive(true);
+        if (m_FadeCoroutine != null)
+            StopCoroutine(m_FadeCoroutine);
         m_FadeCoroutine = StartCoroutine(UpdateDragAlpha());
     }
 
