@@ -80,6 +80,10 @@ public class CakeJuiceGlassButton : CCScrollDragButton
                     m_GlassTouchSingal.Dispatch();
                 }
             }
+            else
+            {
+                Destroy(m_CupCakePour.gameObject);
+            }
         }
         else
         {
