@@ -157,7 +157,7 @@ public class CakeKiwiControl : CCDragGameView
 							m_InPlaySound = true;
 						}
 
-						m_Guide.AddGuideFrame();
+						if (m_Guide != null) m_Guide.AddGuideFrame();
 						animation.PlayAnimation();
 						//进入新的动画，重置速度判断
 						if (animation != m_LastAnimation)
