@@ -32,9 +32,13 @@ public class CakeKnifeControl : MonoBehaviour{
 
     public System.Action onCut = () => { };
 
+    private void OnDestroy() {
+        Destroy();
+    }
+
     private void Destroy() {
         if (m_Guide != null) {
-            Destroy(m_Guide);
+            Destroy(m_Guide.gameObject);
         }
     }
 
