@@ -157,7 +157,10 @@ public class CakeMangoControl : CCDragGameView
                         //是否需要检测速度
                         PlaySound();
 
-                        m_Guide.AddGuideFrame();
+                        if (m_Guide != null)
+                        {
+                            m_Guide.AddGuideFrame();
+                        }
                         animation.PlayAnimation();
                         //进入新的动画，重置速度判断
                         if (animation != m_LastAnimation)
