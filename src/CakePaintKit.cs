@@ -177,7 +177,7 @@ public class CakePaintKit
 				tMaskOffset += tDeltaWidth; //  取值迭代步长
 			}
 			tTargetOffset += m_TextureWidth - tWidth;//再跳转到下一行
-			tMaskOffset = (int)(tMaskY + y * tDeltaHeight) * CurrentBrush.MaskWidth + tMaskX;//再跳转到下一行
+			tMaskOffset = (int)(tMaskY + (y + 1) * tDeltaHeight) * CurrentBrush.MaskWidth + tMaskX;//再跳转到下一行
 		}
 	}
 
