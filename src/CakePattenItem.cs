@@ -25,7 +25,7 @@ public class CakePattenItem : MonoBehaviour {
 		//修改材质贴图
 		m_MeshRenderer = GetComponent<MeshRenderer>();
 		m_collider = m_MeshRenderer.GetComponent<Collider>();
-		m_TargetMaterial = new Material(m_MeshRenderer.material);
+		m_TargetMaterial = new Material(m_MeshRenderer.sharedMaterial);
 		m_MeshRenderer.material = m_TargetMaterial;
 		
 		m_MainPaintKit = new CakePaintKit(m_TargetMaterial, CakePattenControl.m_StrTexture_Base, new Color32(255,255,255,0));
