@@ -221,7 +221,7 @@ public class CakePourControl : CCDragGameView
             pos.x = limitPos.x;
             finish = true;
         }
-        else if (pos.x > limitPos.x && pos.y < limitPos.y)
+        else if (pos.y > limitPos.y && pos.x < limitPos.x)
         {
             pos.y = limitPos.y;
             finish = true;
