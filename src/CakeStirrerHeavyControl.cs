@@ -230,7 +230,7 @@ public class CakeStirrerHeavyControl : GameView
 				m_DragGuide.SetDragPress(true);
 			break;
 		case ContinuousGesturePhase.Updated:
-			if(pDragGesture.TotalMove.x > 100f)//往右滑动超过一定距离时
+			if(m_InDrag && pDragGesture.TotalMove.x > 100f)//往右滑动超过一定距离时
 			{
 				m_dragGestureSignal.RemoveListener(OnDrag);
 				Destroy(m_DragGuide.gameObject);
