@@ -183,6 +183,7 @@ public class CakeStrawberryControl : CCDragGameView
 
     public void PostSplit(GameObject[] newGameObjects)
     {
+        m_InLoad = true;
         foreach (var item in newGameObjects)
         {
             var itemRigidbody = item.GetComponent<Rigidbody>();
@@ -207,7 +208,7 @@ public class CakeStrawberryControl : CCDragGameView
             _Rigidbody.isKinematic = true;
 
             var end = _Rigidbody.transform.position + new Vector3(0.16f, 0.0363f, 0f);
-            CCAction.MoveLocal(obj, end, 0.5f);
+            CCAction.Move(obj, end, 0.5f);
         }
 
         yield return new WaitForSeconds(0.5f);
