@@ -25,6 +25,7 @@ public class CakeSwitchControl : MonoBehaviour
             return;
         }
         StopAllCoroutines();
+        m_SwitchState = true;
         StartCoroutine(m_Animation.WaitForPlay("on", () =>
         {
             m_SwitchState = true;
@@ -39,6 +40,7 @@ public class CakeSwitchControl : MonoBehaviour
             return;
         }
         StopAllCoroutines();
+        m_SwitchState = false;
         StartCoroutine(m_Animation.WaitForPlay("off", () =>
         {
             m_SwitchState = false;
