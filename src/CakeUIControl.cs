@@ -131,6 +131,7 @@ public class CakeUIControl: GameView
 	{
 
 		m_FirstButton = null;
+		m_ButtonList.Clear();
 		InitItemInfo();
 		m_CategoryScroll.GridGroup.SetInfo(m_CurCategory.GetGridInfo());
 
