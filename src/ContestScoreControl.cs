@@ -68,7 +68,7 @@ public class ContestScoreControl : GameView {
                 if (curScore == _score)
                     break;
             } else {
-                addScore = (int)(m_SpendTime / _time * _score) - curScore;
+                addScore = Mathf.Max(0, (int)(m_SpendTime / _time * _score) - curScore);
                 if (curScore + addScore > _score) {
                     addScore = _score - curScore;
                 }
