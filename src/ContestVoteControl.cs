@@ -558,7 +558,7 @@ public class ContestVoteControl : TabTale.GameView
         if (curDrinkColor > 0)
         {          
             string pMatPath = curDrinkColor > 1? "mat_yellow/juice_001_yellow":"mat_green/juice_001_green";         
-            pGlass.transform.GetChild(0).GetComponent<Renderer>().material = GameObject.Instantiate(Resources.Load<Material>(pMatPath));
+            pGlass.transform.GetChild(0).GetComponent<Renderer>().sharedMaterial = Resources.Load<Material>(pMatPath);
         }
         int pFrostingIndex = UnityEngine.Random.Range(1, 9);
         pPrefabPath = "cupcake_frosting/papercup_cream_00" + pFrostingIndex.ToString() + "_00" + UnityEngine.Random.Range(1, 7).ToString();
