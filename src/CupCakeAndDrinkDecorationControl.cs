@@ -88,6 +88,7 @@ public class CupCakeAndDrinkDecorationControl : GameView
         if (isCanShowNextInDrinkStraw())
         {
             m_NextButton.SetCompleteState();
+            m_NextButton.gameObject.SetActive(true);
         }
         else
         {
@@ -493,6 +494,7 @@ public class CupCakeAndDrinkDecorationControl : GameView
     private void LoadItemList()
     {
         m_FirstButton = null;
+        m_ButtonList.Clear();
         this.InitItemInfo();
         m_CategoryScroll.GridGroup.SetInfo(m_CurCategory.GetGridInfo());
         var isDragable = m_CurCategory.GetDragEnable();
