@@ -37,14 +37,14 @@ public class DecCategoryButton : CCButton
 
     public void OnSelected()
     {
-        isSelected = !isSelected;
+        isSelected = true;
 
         iconBg.sprite = selectedSpr;
     }
 
     public void UnSelected()
     {
-        isSelected = !isSelected;
+        isSelected = false;
 
         iconBg.sprite = disSelectedSpr;
     }
