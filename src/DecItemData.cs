@@ -17,6 +17,16 @@ public class DecItemData
 
     public static bool operator ==(DecItemData left, DecItemData right)
     {
+        if(ReferenceEquals(left, right))
+        {
+            return true;
+        }
+
+        if(ReferenceEquals(left, null) || ReferenceEquals(right, null))
+        {
+            return false;
+        }
+
         if(left.category == right.category && left.index == right.index)
         {
             return true;
@@ -27,6 +37,16 @@ public class DecItemData
 
     public static bool operator !=(DecItemData left,DecItemData right)
     {
+        if(ReferenceEquals(left, right))
+        {
+            return false;
+        }
+
+        if(ReferenceEquals(left, null) || ReferenceEquals(right, null))
+        {
+            return true;
+        }
+
         if(left.category != right.category || left.index != right.index)
         {
             return true;
