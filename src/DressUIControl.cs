@@ -390,8 +390,8 @@ using System;
 				for (int rowIndex = 0; rowIndex < rowSize; rowIndex++)
 				{
 					int columnIndex1 = columnSortDict[columnIndex][rowIndex];
-					CCDressItemData _matData = columnList[rowIndex];
-					int rowIndex1 = rowSortDict[rowIndex][columnIndex];
+					CCDressItemData _matData = columnList[columnIndex1];
+					int rowIndex1 = rowSortDict[columnIndex1][columnIndex];
 					CCDressItemData _clolr = sourceDict[_matData][rowIndex1];
 					list.Add(_clolr);
 				}
