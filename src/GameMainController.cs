@@ -343,7 +343,8 @@ public class GameMainController : TabTale.GameView
         {
             if( m_Guide == null )
             {
-                Transform pCanvasUI = GameObject.FindGameObjectWithTag("Canvas_UI").transform;
+                GameObject pCanvasObj = GameObject.FindGameObjectWithTag("Canvas_UI");
+                Transform pCanvasUI = pCanvasObj != null ? pCanvasObj.transform : null;
                 if( pCanvasUI == null )
                 {
                     pCanvasUI = UICamera.GetComponentInChildren<Canvas>().transform;
