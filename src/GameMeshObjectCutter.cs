@@ -24,7 +24,7 @@ public class GameMeshObjectCutter : MonoBehaviour
         m_Planes = new Plane[cutCount];
         Transform targetTransform = target.transform;
 
-        Vector2 cutCenter = (Vector2)targetTransform.position;
+        Vector3 cutCenter = targetTransform.position;
         
         Vector3 axis;
         float stepAngle = Mathf.PI / cutCount;
