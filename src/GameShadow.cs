@@ -134,8 +134,7 @@ public class GameShadow : MonoBehaviour
 			}
 			else
 			{
-				Quaternion rot = mFollowRotateTrans.rotation;
-				rot.x = 0;
+				Quaternion rot = Quaternion.Euler(0, mFollowRotateTrans.eulerAngles.y, 0);
 				transform.rotation = rot;
 			}
 			
