@@ -76,8 +76,9 @@ public class MapGiftButton : CCButton
 
         // Each leg takes 0.15 s, so the 0.9 s wait covers six legs, or three squeezes to 75%,
         // before the effects play.
+        LeanTween.cancel(gameObject);
         LeanTween.scale(gameObject, Vector3.one * 0.75f, 0.15f)
-            .setLoopPingPong();
+            .setLoopPingPong(3);
         yield return new WaitForSeconds(0.9f);
         
         //Effect...

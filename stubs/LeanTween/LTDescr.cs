@@ -51,6 +51,7 @@ public class LTDescr
 
 	float passed;
 	bool started, backward, pingPong, destroyOnComplete;
+	int legs = -1;
 	LeanTweenType ease = LeanTweenType.linear;
 	Action onComplete;
 	Action<object> onCompleteObject;
@@ -88,11 +89,18 @@ public class LTDescr
 	// Runs there and back for ever.
 	public LTDescr setLoopPingPong()
 	{
+		return setLoopPingPong(-1);
+	}
+
+	// Runs there and back the given times, -1 for ever.
+	public LTDescr setLoopPingPong(int loops)
+	{
 		pingPong = true;
+		legs = loops == -1 ? -1 : loops * 2;
 		return this;
 	}
 
-	// One frame of dt seconds; true once the tween has run its time (a ping-pong never ends).
+	// One frame of dt seconds; true once the tween has run its time (an endless ping-pong never ends).
 	internal bool Advance(float dt)
 	{
 		if (!started)
@@ -113,7 +121,7 @@ public class LTDescr
 			return false;
 		}
 
-		if (!pingPong)
+		if (!pingPong || --legs == 0)
 		{
 			return true;
 		}
