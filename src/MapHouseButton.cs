@@ -59,8 +59,8 @@ public class MapHouseButton : CCButton
 		get { return mScenceUnClick; }
 		set { 
 			mScenceUnClick = value;
-			mHouseImages[0].color = mScenceUnClick?maskColor:normalColor;
-			mHouseImages[1].color = mScenceUnClick?maskColor:normalColor;
+			mHouseImages[0].color = (mScenceUnClick || mSceneLocked)?maskColor:normalColor;
+			mHouseImages[1].color = (mScenceUnClick || mSceneLocked)?maskColor:normalColor;
 		}
 	}
 }
