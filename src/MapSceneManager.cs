@@ -196,6 +196,7 @@ public class MapSceneManager : CCSceneBase
         CCBehavior.SetSceneState(SceneEnterEventType.From_Map_Click, pButton.sceneId);
         if (m_Record.FirstTimeFlow)
         {
+            GameMainController.Instance.SetTouchEnable(false);
             StartCoroutine(hideTalk(pButton));
         }
         else
@@ -302,6 +303,7 @@ public class MapSceneManager : CCSceneBase
 
     private void ShowCookBook()
     {
+        if (m_InBookAction) { return; }
         CCFlurry.setFlurry("Cake_Album_Click");
         CCFlurry.startSceneDurationTime("Cake Album_duration_unlocked");
         StartCoroutine(ShowAlbum());
@@ -309,6 +311,7 @@ public class MapSceneManager : CCSceneBase
 
     private void CloseCookBook()
     {
+        if (m_InBookAction) { return; }
         CCFlurry.endSceneDurationTime("Cake Album_duration_unlocked");
         StartCoroutine(CloseAlbum());
     }
@@ -546,6 +549,7 @@ public class MapSceneManager : CCSceneBase
 
     void Update()
     {
+#if UNITY_EDITOR
         if (Input.GetKeyDown(KeyCode.Q))
         {
             GameSceneID[] tSceneIdList = new GameSceneID[]
@@ -567,6 +571,7 @@ public class MapSceneManager : CCSceneBase
             }
             StartCoroutine(ShowFlyStars());
         }
+#endif
 
         if (Input.GetKeyDown(KeyCode.W))
 		{

@@ -159,6 +159,7 @@ public class MapTests : IDisposable
 			Obj(t.Find("mask"));
 			MainCharacter();
 		};
+		GameData.Instance.isClick = true;
 		Application.LoadLevel("Map");
 		EngineHost.Step();
 
@@ -173,6 +174,15 @@ public class MapTests : IDisposable
 		Assert.Equal(Color.white, birthday.color);
 		Seconds(1);
 		Assert.Equal(Vector3.one, map.localScale);
+		// Going to the background counts no new visit, and the Q key gives no stars.
+		var record = GameMainController.Record;
+		int visits = record.SceneEntryTimes;
+		EngineHost.Pause(true);
+		EngineHost.SetKey(KeyCode.Q, true);
+		EngineHost.Step();
+		EngineHost.SetKey(KeyCode.Q, false);
+		Assert.Equal(visits, record.SceneEntryTimes);
+		Assert.Equal(0, record.CurStarNum);
 
 		Click(map.Find("BirthdayCake").GetComponent<MapHouseButton>());
 		Seconds(1);
