@@ -338,11 +338,12 @@ public class PartyCakeDrag : CCDragGameView {
 	}
 
 	/// <summary>
-	/// Hit test only; it sets curPosIndex. A busy seat returns false without touching curPosIndex,
-	/// so the previous value stays; a position outside every box sets it to 0.
+	/// Hit test only; it sets curPosIndex. A busy seat or a position outside every box sets it to 0
+	/// and returns false.
 	/// </summary>
 	private bool CheckMouthPos(Vector3 pos)
 	{
+		curPosIndex = 0;
 		if (pos.x > -0.9f && pos.x < -0.6f && pos.y > 0.4f && pos.y < 0.7f)
 		{
 			if (eatingPos.Contains(3))

@@ -155,6 +155,14 @@ public class PartyTests
 		Assert.False(piece.activeSelf);
 		Assert.Equal(3, pieces.Count);
 		Assert.Equal("party_eat", PartyData.Instance.charAnimList[1].CurrAnimData.name);
+		// Carried over the second guest, then straight onto the busy first one and let go: the second guest's
+		// mouth closes again.
+		Drag(dishes[0].transform.position, Mouths[1], () =>
+		{
+			EngineHost.SetMouse(Camera.main.WorldToScreenPoint(Mouths[0]), false);
+			TestHost.Get<DragGestureSignal>().Dispatch(new DragGesture { Phase = ContinuousGesturePhase.Updated });
+		});
+		Assert.Equal("party_eatclosemouth", PartyData.Instance.charAnimList[2].CurrAnimData.name);
 
 		int served = 1;
 		foreach (GameObject dish in dishes)
