@@ -9,7 +9,7 @@ public class PartyGuideControl : MonoBehaviour {
     public static PartyGuideControl Instance {
         get {
             if (instance == null) {
-                instance = new PartyGuideControl();
+                instance = FindObjectOfType<PartyGuideControl>();
             }
             return instance;
         }
