@@ -731,7 +731,7 @@ public class PartySceneManager : CCSceneBase {
 	//play anim
 	private void PlayCharacterAnim(int index)
 	{
-		int i = Random.Range (1, 4);
+		int i = Random.Range (1, 5);
 		switch(i)
 		{
 		case 1:
