@@ -20,7 +20,7 @@ public class PullOffCherryStemsControl : GameView
 
     public static PullOffCherryStemsControl Create(Transform parent)
     {
-        PullOffCherryStemsControl instance = CCLoad.Load<PullOffCherryStemsControl>("Cherry/PullOffCherryStemsControl");
+        PullOffCherryStemsControl instance = CCLoad.Load<PullOffCherryStemsControl>("Cherry/PullOffCherryStemsControl", parent);
 
         return instance;
     }
@@ -92,6 +92,7 @@ public class PullOffCherryStemsControl : GameView
             case ContinuousGesturePhase.Updated:
                 if (m_ColliderCherryStack)
                 {
+                    m_ColliderCherryStack = false;
                     m_CurCherryItem.CherryStackCollider.gameObject.SetActive(false);
                     StartCoroutine("showCherryStack");
                 }
