@@ -234,6 +234,7 @@ namespace RenreRia.EmbeddedAdvertising
 			// next entry.
 			if(pTexture == null) {
 				Debug.LogWarning(GetType() + "->IndexDataDownloadFinished: image download failed.");
+				mCurrAppData = null;
 				StartLoopDelay();
 			} else {
 				StartCoroutine(DisplayImage(pTexture));
