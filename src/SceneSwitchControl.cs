@@ -121,6 +121,7 @@ public class SceneSwitchControl : GameView
 
 		m_FishedSignal.Dispatch();
 
+		m_KeepSignal.RemoveListener(OnKeepTransition);
 		Destroy(gameObject);
 	}
 
