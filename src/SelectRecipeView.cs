@@ -257,9 +257,9 @@ public class SelectRecipeView : CCPopupView
     /// </summary>
     private void selectRecipeFinished()
     {
-        // This checks the first-time-flow flags but not the scene. With the flags set, the
+        // This checks the same flags and scene as initData. When the talk was shown, the
         // talk-out animation runs before the popup closes and the ingredients signal fires.
-        if (m_Record.FirstTimeFlow && m_Record.FirstTimeFlow3)
+        if (m_Record.FirstTimeFlow && m_Record.FirstTimeFlow3 && gameData.CurSceneID == GameSceneID.BirthdayCake)
         {
             StartCoroutine(hideTalk());
         }
