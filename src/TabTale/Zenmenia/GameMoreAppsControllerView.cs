@@ -45,6 +45,8 @@ namespace TabTale.Zenmenia
 		
 		bool mIsNeedShow = true;
 		
+		bool mShownWhenReady;
+		
 		protected override void Start ()
 		{
 			base.Start ();
@@ -86,6 +88,7 @@ namespace TabTale.Zenmenia
 				checkTime = Time.time + 1;
 				hideIfNotReady = !locationManager.IsReady (ApplicationLocation.MoreApps);
 				if (!hideIfNotReady) {
+					mShownWhenReady = true;
 					LeanTween.moveLocal (mTargetTransform.gameObject, showPosVec, 0.5F).setEase (LeanTweenType.easeOutElastic);
 				}
 			}
@@ -97,6 +100,9 @@ namespace TabTale.Zenmenia
 		{
 			// Showing only sets the flag that Update reads; hiding tweens the button out at once.
 			if (pIsShow) {
+				if (!mIsNeedShow && mShownWhenReady) {
+					hideIfNotReady = true;
+				}
 				mIsNeedShow = true;
 			} else {
 				mIsNeedShow = false;
