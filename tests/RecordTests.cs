@@ -87,6 +87,10 @@ public class RecordTests : System.IDisposable
 		Assert.True(record.GetBool("t1_b"));
 		Assert.Equal(7, record.GetInt("t1_i"));
 		Assert.Equal(1.5f, record.GetFloat("t1_f"));
+		var culture = System.Globalization.CultureInfo.CurrentCulture;
+		System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+		try { Assert.Equal(1.5f, record.GetFloat("t1_f")); }
+		finally { System.Globalization.CultureInfo.CurrentCulture = culture; }
 		Assert.Equal("a \"quoted\" text", record.GetString("t1_s"));
 		Assert.False(record.GetGuideEnable("t1_g"));
 		Assert.False(record.firstEnterScene(GameSceneID.Dress));

@@ -9,6 +9,7 @@ using UnityEngine;
 using LitJson;
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace TabTale.Zenmenia
 {
@@ -33,10 +34,10 @@ namespace TabTale.Zenmenia
 		{
 			get
 			{
-				// Versions are compared as text, not as numbers. When the stored version sorts
-				// lower, the getter saves the current one, so it returns true once and false on
-				// every later read.
-				bool ret = string.Compare(_data.appVersion, TallenorCurrentBundleVersion.version) < 0;
+				// Versions are compared part by part, as numbers where both parts are numeric. When
+				// the stored version sorts lower, the getter saves the current one, so it returns
+				// true once and false on every later read.
+				bool ret = CompareVersion(_data.appVersion, TallenorCurrentBundleVersion.version) < 0;
 				if (ret)
 				{
 					_data.appVersion = TallenorCurrentBundleVersion.version;
@@ -44,6 +45,33 @@ namespace TabTale.Zenmenia
 				}
 				return ret;
 			}
+		}
+
+		private static int CompareVersion(string a, string b)
+		{
+			string[] pa = (a ?? string.Empty).Split('.');
+			string[] pb = (b ?? string.Empty).Split('.');
+			int count = Math.Max(pa.Length, pb.Length);
+			for (int i = 0; i < count; i++)
+			{
+				string sa = i < pa.Length ? pa[i] : "0";
+				string sb = i < pb.Length ? pb[i] : "0";
+				int na, nb;
+				int c;
+				if (int.TryParse(sa, out na) && int.TryParse(sb, out nb))
+				{
+					c = na.CompareTo(nb);
+				}
+				else
+				{
+					c = string.CompareOrdinal(sa, sb);
+				}
+				if (c != 0)
+				{
+					return c;
+				}
+			}
+			return 0;
 		}
 
 		public string AppVersion
@@ -349,7 +377,7 @@ namespace TabTale.Zenmenia
 				return 0;
 			}
 			string str = JsData[key].ToJson();
-			return float.Parse(str);
+			return float.Parse(str, CultureInfo.InvariantCulture);
 		}
 
 		public string GetString(string key)
