@@ -35,6 +35,7 @@ namespace TabTale.Zenmenia
             else
             {
                 buttonTwo.text = pButtonTwo;
+                twoParent.gameObject.SetActive(true);
                 Vector3 targetPos = oneParent.localPosition;
                 targetPos.x = -buttonOffsetX;
                 oneParent.localPosition = targetPos;
