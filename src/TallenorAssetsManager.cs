@@ -38,11 +38,13 @@ public class TallenorAssetsManager : MonoBehaviour
 	/// </summary>
 	private void Awake ()
 	{
-		if (assetsManager != null) 
+		if (assetsManager != null && assetsManager != this) 
 		{
 			Destroy (this);
 			return;
 		}
+
+		assetsManager = this;
 
 		DontDestroyOnLoad (this);
 
