@@ -46,7 +46,7 @@ public class TallenorModelMeshCombiner : MonoBehaviour {
             {
                 CombineInstance ci = new CombineInstance();
                 ci.mesh = mFilter.sharedMesh;
-                ci.transform = mFilter.gameObject.transform.localToWorldMatrix;
+                ci.transform = transform.worldToLocalMatrix * mFilter.gameObject.transform.localToWorldMatrix;
                 ci.subMeshIndex = o;
                 ciList.Add(ci);
             }
