@@ -234,7 +234,7 @@ public class CakeEggControl : CCDragGameView
         if (m_CurIndex == m_EggCount)
         {
             Destroy(m_BowlCollider.gameObject);
-            Destroy(m_Guide);
+            Destroy(m_Guide.gameObject);
 
             RemoveListeners();
 
