@@ -1,11 +1,56 @@
 using UnityEngine;
 using TabTale;
-using strange.extensions.signal.impl;
 
-//控制游戏步骤
-public class SceneStepSingal : Signal<int> { }
-public class IngredientsSigin : Signal { }
-public class CakeDesignSigin : Signal { }
-public class CakeDecorationSingal : Signal { }
-public class CakeGiftFinishSingal : Signal { }
-public class CupCakeDecorationStartSingal : Signal { }
+public class GameSignal : GameView
+{
+    static GameSignal _this;
+    public static GameSignal Instance
+    {
+        get
+        {
+            return _this;
+        }
+    }
+
+    protected override void Awake()
+    {
+        base.Awake();
+        _this = this;
+    }
+
+    [Inject]
+    public RewardedAdReadySignal rewardedAdReadySignal { get; set; }
+    [Inject]
+    public UpdateRvButtonSignal refreshRvSignal { get; set; }
+    protected override void AddListeners()
+    {
+        base.AddListeners();
+        rewardedAdReadySignal.AddListener(RvReadyEvent);
+    }
+
+    protected override void RemoveListeners()
+    {
+        base.RemoveListeners();
+        rewardedAdReadySignal.RemoveListener(RvReadyEvent);
+    }
+
+    private void RvReadyEvent(bool isReady)
+    {
+        refreshRvSignal.Dispatch();
+    }
+
+    [Inject]
+    public NextButtonEnableSingal m_NextEnableSingal { get; set; }
+
+    public void SetNextButtonEnable(bool enable)
+    {
+        m_NextEnableSingal.Dispatch(enable);
+    }
+
+    [Inject]
+    public NextButtonStateSingal m_NextStateSingal { get; set; }
+    public void SetNextButtonState(NextButtonState state)
+    {
+        m_NextStateSingal.Dispatch(state);
+    }
+}
