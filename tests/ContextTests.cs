@@ -1,4 +1,4 @@
-// The game's context (issue 8): every [Inject] property resolves, and each command runs when its signal is dispatched.
+// The game's context: every [Inject] property resolves, and each command runs when its signal is dispatched.
 using System;
 using System.Collections.Generic;
 using System.Linq;
