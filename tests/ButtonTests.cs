@@ -7,7 +7,7 @@ using TabTale.Zenmenia;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static T1Kit;
+using static SceneKit;
 
 public class ReadyLocationDouble : ILocationManager
 {
@@ -17,7 +17,7 @@ public class ReadyLocationDouble : ILocationManager
 
 public class ButtonTests : System.IDisposable
 {
-	public void Dispose() => T1Kit.Fresh();
+	public void Dispose() => SceneKit.Fresh();
 
 	static (RateUsPopupView popup, GameObject askOn, GameObject askOff, CCButton ask, CCButton close, CCButton sure) RateUs()
 	{

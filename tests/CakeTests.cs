@@ -196,25 +196,25 @@ public class CakeTests
 		GameData.Instance.CurSceneID = GameSceneID.WeddingCake;
 		TestHost.Start();
 		GameData.Instance.CurRecipeItemId = RecipeItemId.WeddingCake_Lemon;
-		T3Kit.CharacterPrefabs();
+		PrefabKit.CharacterPrefabs();
 		SceneStepControl bar = null;
 		CakeUIControl ui = null;
 		CCButton next = null;
-		T3Kit.InScene("WeddingCake", () =>
+		PrefabKit.InScene("WeddingCake", () =>
 		{
 			GameObject manager = Object.FindObjectOfType<CakeSceneManager>().gameObject;
-			var cake = T3Kit.Add<CakeControl>(manager, "Cake", "m_CakeRotate", T3Kit.Ui<CCRotate>("Rotate"));
-			ui = T3Kit.Add<CakeUIControl>(manager, "UI", "m_CakeControl", cake, "m_PreButton", T3Kit.Child(null, "Previous"));
-			bar = T3Kit.Add<SceneStepControl>(manager, "Steps", "m_BarLength", new float[] { 10, 20, 30, 40, 50 }, "m_Bar", T3Kit.Ui<Image>("Bar"),
-				"m_Icons", Enumerable.Range(0, 5).Select(i => T3Kit.Ui<Image>("Icon" + i)).ToArray(), "m_TopLeft", T3Kit.Child(null, "Left").transform,
-				"m_TopRight", T3Kit.Child(null, "Right").transform, "m_Top", T3Kit.Child(null, "Top").transform);
-			next = T3Kit.Add<SceneNextButton>(manager, "Next");
+			var cake = PrefabKit.Add<CakeControl>(manager, "Cake", "m_CakeRotate", PrefabKit.Ui<CCRotate>("Rotate"));
+			ui = PrefabKit.Add<CakeUIControl>(manager, "UI", "m_CakeControl", cake, "m_PreButton", PrefabKit.Child(null, "Previous"));
+			bar = PrefabKit.Add<SceneStepControl>(manager, "Steps", "m_BarLength", new float[] { 10, 20, 30, 40, 50 }, "m_Bar", PrefabKit.Ui<Image>("Bar"),
+				"m_Icons", Enumerable.Range(0, 5).Select(i => PrefabKit.Ui<Image>("Icon" + i)).ToArray(), "m_TopLeft", PrefabKit.Child(null, "Left").transform,
+				"m_TopRight", PrefabKit.Child(null, "Right").transform, "m_Top", PrefabKit.Child(null, "Top").transform);
+			next = PrefabKit.Add<SceneNextButton>(manager, "Next");
 			next.gameObject.AddComponent<Image>();
 			next.ButtonID = GameButtonID.Scene_Next;
 			SetField(manager.GetComponent<CakeSceneManager>(), "m_NextButton", next);
 		});
 		Application.LoadLevel("WeddingCake");
-		T3Kit.RunFrames(2);
+		PrefabKit.RunFrames(2);
 		ui.CurCategory = CakeCategory.Patten;
 
 		next.OnPointerClick(null);

@@ -13,7 +13,7 @@ using Xunit;
 /// Builds what the game's unshipped prefabs and scene files would hold. A prefab is kept under an inactive holder (so it
 /// never wakes) and handed to Resources.Load under its path, as the asset database would.
 /// </summary>
-static class T3Kit
+static class PrefabKit
 {
 	static GameObject s_Store;
 	static readonly Dictionary<(string, Type), UnityEngine.Object> s_Assets = new Dictionary<(string, Type), UnityEngine.Object>();
@@ -149,26 +149,26 @@ public class DressTests
 	/// <summary>The scene's UI as the scene file holds it: category and item lists, and the prefabs its buttons load.</summary>
 	static DressUIControl DressUI(DressSceneManager scene)
 	{
-		GameObject ui = T3Kit.Child(scene.gameObject, "DressUI");
+		GameObject ui = PrefabKit.Child(scene.gameObject, "DressUI");
 		DressUIControl control = ui.AddComponent<DressUIControl>();
 		foreach (string list in new[] { "m_CategoryScroll", "m_ItemScroll" })
 		{
-			GameObject scroll = T3Kit.Child(ui, list, typeof(CCScrollControl), typeof(ScrollRect));
-			T3Kit.Child(scroll, "Grid", typeof(GridLayoutGroup));
-			T3Kit.Set(control, list, scroll.GetComponent<CCScrollControl>());
+			GameObject scroll = PrefabKit.Child(ui, list, typeof(CCScrollControl), typeof(ScrollRect));
+			PrefabKit.Child(scroll, "Grid", typeof(GridLayoutGroup));
+			PrefabKit.Set(control, list, scroll.GetComponent<CCScrollControl>());
 		}
-		T3Kit.Set(control, "itemPanel", T3Kit.Child(ui, "ItemPanel").transform);
+		PrefabKit.Set(control, "itemPanel", PrefabKit.Child(ui, "ItemPanel").transform);
 
-		GameObject category = T3Kit.Prefab("dress_category", typeof(Image), typeof(DressCategoryButton));
-		T3Kit.Set(category.GetComponent<DressCategoryButton>(), "m_icon", T3Kit.Ui<Image>("Icon", category));
-		GameObject item = T3Kit.Prefab("dress_item", typeof(Image), typeof(DressItemButton));
-		T3Kit.Set(item.GetComponent<DressItemButton>(), "m_Selected", T3Kit.Child(item, "Selected"));
-		var state = T3Kit.Prefab("DressButtonState", typeof(DressButtonState)).GetComponent<DressButtonState>();
-		T3Kit.Set(state, "m_FreeObj", T3Kit.Child(state.gameObject, "Free"));
-		T3Kit.Set(state, "m_LockObj", T3Kit.Child(state.gameObject, "Lock"));
+		GameObject category = PrefabKit.Prefab("dress_category", typeof(Image), typeof(DressCategoryButton));
+		PrefabKit.Set(category.GetComponent<DressCategoryButton>(), "m_icon", PrefabKit.Ui<Image>("Icon", category));
+		GameObject item = PrefabKit.Prefab("dress_item", typeof(Image), typeof(DressItemButton));
+		PrefabKit.Set(item.GetComponent<DressItemButton>(), "m_Selected", PrefabKit.Child(item, "Selected"));
+		var state = PrefabKit.Prefab("DressButtonState", typeof(DressButtonState)).GetComponent<DressButtonState>();
+		PrefabKit.Set(state, "m_FreeObj", PrefabKit.Child(state.gameObject, "Free"));
+		PrefabKit.Set(state, "m_LockObj", PrefabKit.Child(state.gameObject, "Lock"));
 		foreach (CCDressItemData dress in AllDresses())
 		{
-			T3Kit.Prefab(dress.GetDressIconPath());
+			PrefabKit.Prefab(dress.GetDressIconPath());
 		}
 		return control;
 	}
@@ -182,12 +182,12 @@ public class DressTests
 	static List<DressItemButton> StartDress(string dataFolder = null, params CCDressItemData[] worn)
 	{
 		TestHost.Start("Dress", 0, dataFolder);
-		T3Kit.CharacterPrefabs();
-		T3Kit.DressPrefabs(worn);
+		PrefabKit.CharacterPrefabs();
+		PrefabKit.DressPrefabs(worn);
 		DressUIControl ui = null;
-		T3Kit.InScene("Dress", () => ui = DressUI(UnityEngine.Object.FindObjectOfType<DressSceneManager>()));
-		T3Kit.RunFrames(30);
-		return T3Kit.Get<List<DressItemButton>>(ui, "m_ButtonList");
+		PrefabKit.InScene("Dress", () => ui = DressUI(UnityEngine.Object.FindObjectOfType<DressSceneManager>()));
+		PrefabKit.RunFrames(30);
+		return PrefabKit.Get<List<DressItemButton>>(ui, "m_ButtonList");
 	}
 
 	static CCCharacterControl Girl
@@ -204,7 +204,7 @@ public class DressTests
 		Assert.Equal(AllDresses().OrderBy(d => d.ToString()), buttons.Select(b => b.ItemData).OrderBy(d => d.ToString()));
 
 		DressItemButton first = buttons[0];
-		T3Kit.DressPrefabs(first.ItemData);
+		PrefabKit.DressPrefabs(first.ItemData);
 		first.OnPointerClick(null);
 
 		Assert.Equal(first.ItemData, Girl.Dress.GetDressItem(DressCategory.Dress));
@@ -224,12 +224,12 @@ public class DressTests
 	public void TheSavedOutfitIsWornAgainAfterASceneChangeAndARestart()
 	{
 		DressItemButton first = StartDress()[0];
-		T3Kit.DressPrefabs(first.ItemData);
+		PrefabKit.DressPrefabs(first.ItemData);
 		first.OnPointerClick(null);
 		Application.LoadLevel("Map");
-		T3Kit.RunFrames(2);
+		PrefabKit.RunFrames(2);
 		Application.LoadLevel("Dress");
-		T3Kit.RunFrames(30);
+		PrefabKit.RunFrames(30);
 		Assert.Equal(first.ItemData, Girl.Dress.GetDressItem(DressCategory.Dress));
 
 		StartDress(TestHost.DataFolder, first.ItemData);
@@ -240,11 +240,11 @@ public class DressTests
 	public void EveryThirdItemAfterTheSecondWaitsForAVideoAndTheOneAfterItStaysLockedWhileUnpaid()
 	{
 		List<DressItemButton> buttons = StartDress();
-		var states = buttons.Select(b => T3Kit.Get<DressButtonState>(b, "m_StateControl")).ToList();
+		var states = buttons.Select(b => PrefabKit.Get<DressButtonState>(b, "m_StateControl")).ToList();
 		Assert.Equal("--RL-RL-RL-RL-RL-RL-", string.Concat(states.Select(s => s == null ? '-' : s.foreverLock ? 'L' : 'R')));
 		Assert.All(states.Where(s => s != null), s => Assert.True(s.IsLocked));
 
-		T3Kit.DressPrefabs(buttons[3].ItemData);
+		PrefabKit.DressPrefabs(buttons[3].ItemData);
 		buttons[3].OnPointerClick(null);
 		Assert.False(Girl.Dress.HadDressItem(DressCategory.Dress));
 		Assert.Contains(TestHost.Log, l => l.Contains("Modal 'Panel_MiniStore'"));

@@ -9,10 +9,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
-using static T1Kit;
+using static SceneKit;
 
 /// <summary>Builds what the scene files and prefabs would hold, and gives each start the statics of a new process.</summary>
-static class T1Kit
+static class SceneKit
 {
 	public static void Start(string scene = null, int frames = 1, bool restart = false)
 	{
@@ -124,7 +124,7 @@ static class T1Kit
 
 public class MapTests : IDisposable
 {
-	public void Dispose() => T1Kit.Fresh();
+	public void Dispose() => SceneKit.Fresh();
 
 	static Image House(Transform map, GameSceneID scene, float x, float y)
 	{

@@ -16,7 +16,7 @@ public class PaintingTests
 	static GameManager Pictures(int count)
 	{
 		Object.DestroyImmediate(Object.FindObjectOfType<GameManager>().gameObject);
-		GameObject root = T3Kit.Child(null, "GameManager");
+		GameObject root = PrefabKit.Child(null, "GameManager");
 		root.SetActive(false);
 		root.transform.position = new Vector3(0, 0, 10);
 		var quad = new Mesh { vertices = new[] { new Vector3(-1, -1), new Vector3(1, -1), new Vector3(-1, 1), new Vector3(1, 1) }, uv = new[] { Vector2.zero, Vector2.right, Vector2.up, Vector2.one }, triangles = new[] { 0, 2, 1, 2, 3, 1 } };
@@ -25,16 +25,16 @@ public class PaintingTests
 		{
 			s_Blanks[i] = new Texture2D(32, 32);
 			s_Blanks[i].SetPixels32(Enumerable.Repeat(Blank, 32 * 32).ToArray());
-			GameObject picture = T3Kit.Child(root, "Picture" + i, typeof(MeshRenderer), typeof(MeshFilter), typeof(MeshCollider), typeof(Character));
+			GameObject picture = PrefabKit.Child(root, "Picture" + i, typeof(MeshRenderer), typeof(MeshFilter), typeof(MeshCollider), typeof(Character));
 			picture.GetComponent<MeshRenderer>().material = new Material((Shader)null) { mainTexture = s_Blanks[i] };
 			picture.GetComponent<MeshFilter>().sharedMesh = quad;
 		}
 		foreach (GameButtonID id in new[] { GameButtonID.Paint_Select, GameButtonID.Paint_Save, GameButtonID.Paint_Clean, GameButtonID.Scene_Back })
 		{
-			T3Kit.Ui<CCButton>(id.ToString(), root).ButtonID = id;
+			PrefabKit.Ui<CCButton>(id.ToString(), root).ButtonID = id;
 		}
 		var manager = root.AddComponent<GameManager>();
-		T3Kit.Set(manager, "m_PaintColor", (Color)Paint);
+		PrefabKit.Set(manager, "m_PaintColor", (Color)Paint);
 		manager.NextSceneID = GameSceneID.Map;
 		root.SetActive(true);
 		return manager;
@@ -44,10 +44,10 @@ public class PaintingTests
 	{
 		Character.currentCharacterIndex = shown;
 		TestHost.Start("PaintGame", 0);
-		T3Kit.CharacterPrefabs();
+		PrefabKit.CharacterPrefabs();
 		GameManager manager = null;
-		T3Kit.InScene("PaintGame", () => manager = Pictures(3));
-		T3Kit.RunFrames(2);
+		PrefabKit.InScene("PaintGame", () => manager = Pictures(3));
+		PrefabKit.RunFrames(2);
 		return manager;
 	}
 
@@ -59,14 +59,14 @@ public class PaintingTests
 	/// <summary>The picture choice popup's prefab: one item per picture (the first a blank page), label and icon.</summary>
 	static void SelectPicPrefab(int pictures)
 	{
-		GameObject popup = T3Kit.Prefab("SelectPicUI", typeof(SelectPicPopupView));
+		GameObject popup = PrefabKit.Prefab("SelectPicUI", typeof(SelectPicPopupView));
 		for (int i = 0; i < pictures; i++)
 		{
-			GameObject item = T3Kit.Child(popup, "Item" + i, typeof(PaintSelectPicItem));
+			GameObject item = PrefabKit.Child(popup, "Item" + i, typeof(PaintSelectPicItem));
 			item.GetComponent<PaintSelectPicItem>().Index = i;
 			item.GetComponent<PaintSelectPicItem>().isBlankPage = i == 0;
-			T3Kit.Child(item, "Text");
-			T3Kit.Child(item, "Image");
+			PrefabKit.Child(item, "Text");
+			PrefabKit.Child(item, "Image");
 		}
 	}
 
@@ -78,21 +78,21 @@ public class PaintingTests
 		SelectPicPrefab(3);
 
 		TestHost.Get<GameShowSelectPicSignal>().Dispatch();
-		T3Kit.RunFrames(15);
+		PrefabKit.RunFrames(15);
 		EngineHost.SetKey(KeyCode.Escape, true);
-		T3Kit.RunFrames(1);
+		PrefabKit.RunFrames(1);
 		EngineHost.SetKey(KeyCode.Escape, false);
-		T3Kit.RunFrames(15);
+		PrefabKit.RunFrames(15);
 		Assert.Null(SelectPicPopupView.Instance);
 
 		TestHost.Get<GameShowSelectPicSignal>().Dispatch();
-		T3Kit.RunFrames(15);
+		PrefabKit.RunFrames(15);
 		PaintSelectPicItem[] items = SelectPicPopupView.Instance.GetComponentsInChildren<PaintSelectPicItem>();
 		Assert.True(items[0].isSelect && items[0].BlankPage.activeSelf && !items[0].IconImage.activeSelf);
 		Assert.True(!items[2].isSelect && items[2].IconImage.activeSelf && !items[2].BlankPage.activeSelf);
 
 		items[2].OnSelect();
-		T3Kit.RunFrames(15);
+		PrefabKit.RunFrames(15);
 		Assert.Equal(new[] { 2 }, Shown(manager));
 		Assert.Null(SelectPicPopupView.Instance);
 		Assert.False(TestHost.Get<IModalityManager>().IsModalPresent);
@@ -122,12 +122,12 @@ public class PaintingTests
 		{
 			page.SetPixel(1, 1, Paint);
 		}
-		var popup = T3Kit.Add<ClearPagePopupView>(null, "ClearPage");
+		var popup = PrefabKit.Add<ClearPagePopupView>(null, "ClearPage");
 		popup.gameObject.AddComponent<AppModalView>();
-		T3Kit.RunFrames(1);
+		PrefabKit.RunFrames(1);
 
 		popup.ClearAndDisAppear();
-		T3Kit.RunFrames(15);
+		PrefabKit.RunFrames(15);
 
 		Assert.Equal(Blank, (Color32)pages[1].GetPixel(1, 1));
 		Assert.Equal(Paint, (Color32)pages[0].GetPixel(1, 1));
@@ -138,7 +138,7 @@ public class PaintingTests
 	static void Press(GameManager manager, GameButtonID id)
 	{
 		manager.GetComponentsInChildren<CCButton>().Single(b => b.ButtonID == id).OnPointerClick(null);
-		T3Kit.RunFrames(15);
+		PrefabKit.RunFrames(15);
 	}
 
 	/// <summary>Holds the mouse down on the picture at each texture coordinate in turn, then lifts it.</summary>
@@ -147,10 +147,10 @@ public class PaintingTests
 		foreach (Vector2 uv in coords)
 		{
 			EngineHost.SetMouse(Camera.main.WorldToScreenPoint(new Vector3(2 * uv.x - 1, 2 * uv.y - 1, 10)), true);
-			T3Kit.RunFrames(1);
+			PrefabKit.RunFrames(1);
 		}
 		EngineHost.SetMouse(Vector3.zero, false);
-		T3Kit.RunFrames(1);
+		PrefabKit.RunFrames(1);
 	}
 
 	[Fact]
@@ -169,10 +169,10 @@ public class PaintingTests
 		Assert.All(Enumerable.Range(10, 15), x => Assert.Equal(Paint, pixels[16 * 32 + x]));
 		Assert.All(Enumerable.Range(0, pixels.Length).Where(i => !pixels[i].Equals(Blank)), i => Assert.True(Mathf.Abs(i / 32 - 16) <= 1 && i % 32 >= 8 && i % 32 <= 25, "painted off the stroke: " + i));
 
-		T3Kit.Prefab("ClearPagePopup", typeof(ClearPagePopupView));
+		PrefabKit.Prefab("ClearPagePopup", typeof(ClearPagePopupView));
 		Press(manager, GameButtonID.Paint_Clean);
 		Object.FindObjectOfType<ClearPagePopupView>().ClearAndDisAppear();
-		T3Kit.RunFrames(15);
+		PrefabKit.RunFrames(15);
 		Assert.All(page.GetPixels32(), p => Assert.Equal(Blank, p));
 	}
 
@@ -180,16 +180,16 @@ public class PaintingTests
 	public void SavingAPaintingWritesTheScreenCaptureAndSavesItToTheGallery()
 	{
 		StartPainting(0);
-		var photo = T3Kit.Ui<Image>("Photo");
-		GameObject popup = T3Kit.Prefab("SavePaintPopup", typeof(SavePaintPopup));
-		T3Kit.Set(popup.GetComponent<SavePaintPopup>(), "m_Photo", photo);
-		T3Kit.Ui<CCButton>("Save", popup).ButtonID = GameButtonID.Photo_SavePhoto;
+		var photo = PrefabKit.Ui<Image>("Photo");
+		GameObject popup = PrefabKit.Prefab("SavePaintPopup", typeof(SavePaintPopup));
+		PrefabKit.Set(popup.GetComponent<SavePaintPopup>(), "m_Photo", photo);
+		PrefabKit.Ui<CCButton>("Save", popup).ButtonID = GameButtonID.Photo_SavePhoto;
 		TestHost.Get<GameMainController>().ShowPopup("SavePaintPopup");
-		T3Kit.RunFrames(15);
+		PrefabKit.RunFrames(15);
 		Assert.Equal(1024, photo.sprite.texture.width);
 
 		Object.FindObjectOfType<SavePaintPopup>().GetComponentInChildren<CCButton>().OnPointerClick(null);
-		T3Kit.RunFrames(30);
+		PrefabKit.RunFrames(30);
 
 		string saved = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "gallery")));
 		Assert.StartsWith("shot_", Path.GetFileName(saved));
@@ -204,13 +204,13 @@ public class PaintingTests
 	{
 		GameData.Instance.CurSceneID = GameSceneID.PaintGame;
 		GameManager manager = StartPainting(0);
-		T3Kit.Prefab("LocalFramework/UI Scene Transition", typeof(SceneSwitchControl));
+		PrefabKit.Prefab("LocalFramework/UI Scene Transition", typeof(SceneSwitchControl));
 
 		Press(manager, GameButtonID.Scene_Back);
-		T3Kit.RunFrames(120);
+		PrefabKit.RunFrames(120);
 
 		Assert.Equal(GameSceneID.Map, GameData.Instance.CurSceneID);
 		Assert.NotNull(Object.FindObjectOfType<MapSceneManager>());
-		Assert.Contains(GameSceneID.PaintGame, T3Kit.Get<System.Collections.Generic.List<GameSceneID>>(GameData.Instance, "RateusSceneList"));
+		Assert.Contains(GameSceneID.PaintGame, PrefabKit.Get<System.Collections.Generic.List<GameSceneID>>(GameData.Instance, "RateusSceneList"));
 	}
 }

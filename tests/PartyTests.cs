@@ -18,8 +18,8 @@ public class PartyTests
 		info.mSceneId = scene;
 		for (int i = 0; i < parts; i++)
 		{
-			info.mFood = T3Kit.Child(root, part + "_0" + i);
-			T3Kit.Child(info.mFood, "glassCollider");
+			info.mFood = PrefabKit.Child(root, part + "_0" + i);
+			PrefabKit.Child(info.mFood, "glassCollider");
 		}
 		return root;
 	}
@@ -30,50 +30,50 @@ public class PartyTests
 	{
 		TestHost.Start("Party", 0);
 		PartyData.Instance.charAnimList.Clear();
-		T3Kit.CharacterPrefabs();
+		PrefabKit.CharacterPrefabs();
 		foreach (GameCharacterID id in Guests)
 		{
-			T3Kit.CharacterPrefabs(id).tag = "Character";
+			PrefabKit.CharacterPrefabs(id).tag = "Character";
 			for (int i = 1; i <= 4; i++)
 			{
-				GameObject body = T3Kit.Prefab(string.Format("Character/{0}_{1:D3}", id.ToString().ToLower(), i), typeof(CCCharacterBody));
-				body.GetComponent<CCCharacterBody>().Head = T3Kit.Child(body, "Head");
+				GameObject body = PrefabKit.Prefab(string.Format("Character/{0}_{1:D3}", id.ToString().ToLower(), i), typeof(CCCharacterBody));
+				body.GetComponent<CCCharacterBody>().Head = PrefabKit.Child(body, "Head");
 			}
 		}
 		PartySceneManager party = null;
-		T3Kit.InScene("Party", () =>
+		PrefabKit.InScene("Party", () =>
 		{
 			party = Object.FindObjectOfType<PartySceneManager>();
 			new GameObject("Character");
 			party.cutter = new GameObject("Cutter").AddComponent<GameMeshObjectCutter>();
-			var next = T3Kit.Ui<CCButton>("Next", party.gameObject);
+			var next = PrefabKit.Ui<CCButton>("Next", party.gameObject);
 			next.gameObject.AddComponent<Image>();
 			next.ButtonID = GameButtonID.Scene_Next;
-			T3Kit.Set(party, "m_NextBtn", next);
-			T3Kit.Set(party, "m_MenuUI", T3Kit.Child(party.gameObject, "Menu"));
-			T3Kit.Set(party, "happyPar", T3Kit.Ui<ParticleSystem>("Happy", party.gameObject));
-			T3Kit.Set(party, "firePar", T3Kit.Ui<ParticleSystem>("Fire", party.gameObject));
+			PrefabKit.Set(party, "m_NextBtn", next);
+			PrefabKit.Set(party, "m_MenuUI", PrefabKit.Child(party.gameObject, "Menu"));
+			PrefabKit.Set(party, "happyPar", PrefabKit.Ui<ParticleSystem>("Happy", party.gameObject));
+			PrefabKit.Set(party, "firePar", PrefabKit.Ui<ParticleSystem>("Fire", party.gameObject));
 			var seats = new GameObject("Seats").AddComponent<PartyDragCharacter>();
 			seats.sceneManager = party;
-			T3Kit.Set(party, "dragCharacter", seats);
+			PrefabKit.Set(party, "dragCharacter", seats);
 			var food = new GameObject("Food").AddComponent<PartyCakeDrag>();
-			T3Kit.Set(food, "sceneManager", party);
-			T3Kit.Set(party, "cakeDrag", food);
+			PrefabKit.Set(food, "sceneManager", party);
+			PrefabKit.Set(party, "cakeDrag", food);
 			party.guideStartPos = party.guideEndPos = party.guidefoodStart = party.guidefoodEnd = party.transform;
 			party.gameObject.SetActive(false);
 		});
-		T3Kit.RunFrames(1);
+		PrefabKit.RunFrames(1);
 		GameData.Instance.serMakerCake(MakerCake(GameSceneID.BirthdayCake, "cake", 1));
 		GameData.Instance.serMakerCake(MakerCake(GameSceneID.CupCake, "cake@oven_cupcake_cake", 4));
 		GameData.Instance.serMakerCake(MakerCake(GameSceneID.Drinks, "glass_001", 4));
 		party.gameObject.SetActive(true);
-		T3Kit.RunFrames(10);
+		PrefabKit.RunFrames(10);
 		return party;
 	}
 
 	static List<CCCharacterAnimation> GuestsOf(PartySceneManager party)
 	{
-		return T3Kit.Get<List<CCCharacterAnimation>>(party, "characterAnimList");
+		return PrefabKit.Get<List<CCCharacterAnimation>>(party, "characterAnimList");
 	}
 
 	[Fact]
@@ -91,13 +91,13 @@ public class PartyTests
 		Assert.Equal(new[] { "2", "3", "0", "1" }, dishes[1].GetComponent<PartyFoodInformation>().FoodList.Select(f => f.name.Substring(f.name.Length - 1)));
 		Assert.Equal(PartyStep.Step2, party.nextStep);
 
-		T3Kit.Get<CCButton>(party, "m_NextBtn").OnPointerClick(null);
-		T3Kit.RunFrames(180);
+		PrefabKit.Get<CCButton>(party, "m_NextBtn").OnPointerClick(null);
+		PrefabKit.RunFrames(180);
 
 		Assert.True(guests[0].gameObject.activeSelf);
 		Assert.Equal(0.672f, guests[0].transform.localPosition.x, 3);
 		Assert.Equal(0f, guests[0].transform.eulerAngles.y, 3);
-		Assert.True(T3Kit.Get<PartyDragCharacter>(party, "dragCharacter").m_MoveEnable);
+		Assert.True(PrefabKit.Get<PartyDragCharacter>(party, "dragCharacter").m_MoveEnable);
 	}
 
 	/// <summary>A finger drag from one world point to another: picked up where it starts, carried by the pointer
@@ -120,36 +120,36 @@ public class PartyTests
 	public void GuestsSitOnFreeChairsOnlyAndEatWhatReachesTheirMouthsAndTheTwelfthDishEndsTheParty()
 	{
 		PartySceneManager party = StartParty();
-		T3Kit.Get<CCButton>(party, "m_NextBtn").OnPointerClick(null);
-		T3Kit.RunFrames(160);
+		PrefabKit.Get<CCButton>(party, "m_NextBtn").OnPointerClick(null);
+		PrefabKit.RunFrames(160);
 		List<CCCharacterAnimation> guests = GuestsOf(party);
 		Vector3 door = guests[0].transform.position, aside = new Vector3(-0.5f, 0.5f, 2.04f);
 
-		Drag(door, aside, () => T3Kit.Near(aside, guests[0].transform.position));
-		T3Kit.Near(door, guests[0].transform.position);
+		Drag(door, aside, () => PrefabKit.Near(aside, guests[0].transform.position));
+		PrefabKit.Near(door, guests[0].transform.position);
 		Assert.Empty(PartyData.Instance.charAnimList);
 		Drag(door, Chairs[0]);
 		Assert.Equal(0.11f, guests[0].transform.localPosition.x, 3);
 		Assert.Same(guests[0], PartyData.Instance.charAnimList[1]);
-		T3Kit.RunFrames(130);
+		PrefabKit.RunFrames(130);
 		door = guests[1].transform.position;
 		Assert.Equal(0.672f, door.x, 3);
 		Drag(door, Chairs[0]);
-		T3Kit.Near(door, guests[1].transform.position);
+		PrefabKit.Near(door, guests[1].transform.position);
 		for (int i = 1; i < 3; i++)
 		{
 			Drag(guests[i].transform.position, Chairs[i]);
 			Assert.Same(guests[i], PartyData.Instance.charAnimList[i + 1]);
-			T3Kit.RunFrames(130);
+			PrefabKit.RunFrames(130);
 		}
-		Assert.True(T3Kit.Get<PartyCakeDrag>(party, "cakeDrag").enabled);
+		Assert.True(PrefabKit.Get<PartyCakeDrag>(party, "cakeDrag").enabled);
 
 		List<GameObject> dishes = GameData.Instance.getMakerCakes();
 		List<GameObject> pieces = dishes[0].GetComponent<PartyFoodInformation>().FoodList;
 		GameObject piece = pieces[0];
 		Vector3 start = piece.transform.position, scale = piece.transform.localScale;
 		Drag(dishes[0].transform.position, new Vector3(-0.55f, 0.5f, 1.32f), () => Assert.Equal(0.2f, piece.transform.localScale.x, 3));
-		T3Kit.Near(start, piece.transform.position);
+		PrefabKit.Near(start, piece.transform.position);
 		Assert.Equal(scale, piece.transform.localScale);
 		Drag(dishes[0].transform.position, Mouths[0]);
 		Assert.False(piece.activeSelf);
@@ -169,14 +169,14 @@ public class PartyTests
 		{
 			while (dish.GetComponent<PartyFoodInformation>().FoodList.Count > 0)
 			{
-				T3Kit.RunFrames(2);
+				PrefabKit.RunFrames(2);
 				Drag(dish.transform.position, Mouths[served++ % 3]);
 			}
 		}
-		T3Kit.RunFrames(5);
+		PrefabKit.RunFrames(5);
 		Assert.Equal(12, served);
 		Assert.All(PartyData.Instance.charAnimList.Values, g => Assert.Equal("party_satisfy", g.CurrAnimData.name));
-		Assert.True(T3Kit.Get<ParticleSystem>(party, "happyPar").isPlaying);
-		Assert.True(T3Kit.Get<CCButton>(party, "m_NextBtn").gameObject.activeSelf);
+		Assert.True(PrefabKit.Get<ParticleSystem>(party, "happyPar").isPlaying);
+		Assert.True(PrefabKit.Get<CCButton>(party, "m_NextBtn").gameObject.activeSelf);
 	}
 }

@@ -36,7 +36,7 @@ public class PhotoTests
 
 	static Renderer Photo<T>(GameObject parent, string name, float x) where T : Renderer
 	{
-		GameObject go = T3Kit.Child(parent, name, typeof(T), typeof(BoxCollider), typeof(AlbumPhotoMananger));
+		GameObject go = PrefabKit.Child(parent, name, typeof(T), typeof(BoxCollider), typeof(AlbumPhotoMananger));
 		go.transform.position = new Vector3(x, 0, 5);
 		T renderer = go.GetComponent<T>();
 		renderer.material = new Material((Shader)null);
@@ -47,18 +47,18 @@ public class PhotoTests
 	static AlbumControl Album()
 	{
 		var album = new GameObject("CakeAlbum", typeof(AlbumControl)).GetComponent<AlbumControl>();
-		T3Kit.Set(Object.FindObjectOfType<MapSceneManager>(), "mCakeAlbum", album.gameObject);
+		PrefabKit.Set(Object.FindObjectOfType<MapSceneManager>(), "mCakeAlbum", album.gameObject);
 		GameObject root = album.gameObject;
-		T3Kit.Set(album, "mAlbumPage", T3Kit.Child(root, "Page", typeof(Animation)));
-		T3Kit.Set(album, "mNextBtn", T3Kit.Ui<CCButton>("Next", root));
-		T3Kit.Set(album, "mPreviousBtn", T3Kit.Ui<CCButton>("Previous", root));
-		T3Kit.Set(album, "mBookPhotos", Enumerable.Range(0, 4).Select(i => (MeshRenderer)Photo<MeshRenderer>(root, "Book" + i, i * 2)).ToList());
-		T3Kit.Set(album, "mPagePhotos", Enumerable.Range(0, 4).Select(i => (SkinnedMeshRenderer)Photo<SkinnedMeshRenderer>(root, "Turn" + i, 20 + i * 2)).ToList());
-		T3Kit.Set(album, "mOriTex", Cover);
+		PrefabKit.Set(album, "mAlbumPage", PrefabKit.Child(root, "Page", typeof(Animation)));
+		PrefabKit.Set(album, "mNextBtn", PrefabKit.Ui<CCButton>("Next", root));
+		PrefabKit.Set(album, "mPreviousBtn", PrefabKit.Ui<CCButton>("Previous", root));
+		PrefabKit.Set(album, "mBookPhotos", Enumerable.Range(0, 4).Select(i => (MeshRenderer)Photo<MeshRenderer>(root, "Book" + i, i * 2)).ToList());
+		PrefabKit.Set(album, "mPagePhotos", Enumerable.Range(0, 4).Select(i => (SkinnedMeshRenderer)Photo<SkinnedMeshRenderer>(root, "Turn" + i, 20 + i * 2)).ToList());
+		PrefabKit.Set(album, "mOriTex", Cover);
 		var camera = new GameObject("AlbumCamera", typeof(Camera));
-		album.detailImage = T3Kit.Child(T3Kit.Child(camera, "Frame", typeof(Image)), "Detail", typeof(RawImage)).GetComponent<RawImage>();
-		album.albumShield = T3Kit.Child(root, "Shield");
-		album.closeBtn = T3Kit.Ui<CCButton>("Close", root);
+		album.detailImage = PrefabKit.Child(PrefabKit.Child(camera, "Frame", typeof(Image)), "Detail", typeof(RawImage)).GetComponent<RawImage>();
+		album.albumShield = PrefabKit.Child(root, "Shield");
+		album.closeBtn = PrefabKit.Ui<CCButton>("Close", root);
 		return album;
 	}
 
@@ -66,8 +66,8 @@ public class PhotoTests
 	{
 		TestHost.Restart("Map", 0);
 		AlbumControl album = null;
-		T3Kit.InScene("Map", () => album = Album());
-		T3Kit.RunFrames(2);
+		PrefabKit.InScene("Map", () => album = Album());
+		PrefabKit.RunFrames(2);
 		album.InitPic();
 		album.ShowBtn = true;
 		album.AddTapGestureEvent();
@@ -85,15 +85,15 @@ public class PhotoTests
 		TestHost.Start();
 		string[] paths = TakePhotos(6);
 		AlbumControl album = OpenAlbum();
-		var book = T3Kit.Get<List<MeshRenderer>>(album, "mBookPhotos");
-		CCButton next = T3Kit.Get<CCButton>(album, "mNextBtn"), previous = T3Kit.Get<CCButton>(album, "mPreviousBtn");
+		var book = PrefabKit.Get<List<MeshRenderer>>(album, "mBookPhotos");
+		CCButton next = PrefabKit.Get<CCButton>(album, "mNextBtn"), previous = PrefabKit.Get<CCButton>(album, "mPreviousBtn");
 
 		Assert.Equal(new[] { Shade(5), Shade(4), Shade(3), Shade(2) }, book.Select(ShadeOf));
 		Assert.Equal(paths[5], book[0].GetComponent<AlbumPhotoMananger>().photoPath);
 		Assert.True(next.gameObject.activeSelf && !previous.gameObject.activeSelf);
 
 		next.OnPointerClick(null);
-		T3Kit.RunFrames(20);
+		PrefabKit.RunFrames(20);
 		Assert.Equal(new[] { Shade(1), Shade(0) }, book.Take(2).Select(ShadeOf));
 		Assert.Same(Cover, book[3].material.GetTexture("_MainTex"));
 		Assert.Equal(string.Empty, book[3].GetComponent<AlbumPhotoMananger>().photoPath);
@@ -106,7 +106,7 @@ public class PhotoTests
 		Assert.True(album.albumShield.activeSelf);
 
 		album.SaveImageEvent();
-		T3Kit.RunFrames(20);
+		PrefabKit.RunFrames(20);
 		string saved = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "gallery")));
 		var copy = new Texture2D(2, 2);
 		Assert.True(copy.LoadImage(File.ReadAllBytes(saved)));
@@ -122,19 +122,19 @@ public class PhotoTests
 		TestHost.Start("BirthdayCake", 0);
 		PhotoCameraControl camera = null;
 		RawImage preview = null;
-		T3Kit.InScene("BirthdayCake", () =>
+		PrefabKit.InScene("BirthdayCake", () =>
 		{
-			camera = T3Kit.Child(null, "PhotoCamera", typeof(PhotoCameraControl)).GetComponent<PhotoCameraControl>();
-			T3Kit.Set(Object.FindObjectOfType<CakeSceneManager>(), "mCameraControl", camera);
-			var canvas = T3Kit.Ui<CanvasScaler>("Canvas");
+			camera = PrefabKit.Child(null, "PhotoCamera", typeof(PhotoCameraControl)).GetComponent<PhotoCameraControl>();
+			PrefabKit.Set(Object.FindObjectOfType<CakeSceneManager>(), "mCameraControl", camera);
+			var canvas = PrefabKit.Ui<CanvasScaler>("Canvas");
 			canvas.GetComponent<RectTransform>().sizeDelta = new Vector2(1024, 768);
-			T3Kit.Set(camera, "m_CanvasScaler", canvas);
-			T3Kit.Set(camera, "m_selfImage", preview = T3Kit.Ui<RawImage>("Preview"));
+			PrefabKit.Set(camera, "m_CanvasScaler", canvas);
+			PrefabKit.Set(camera, "m_selfImage", preview = PrefabKit.Ui<RawImage>("Preview"));
 		});
-		T3Kit.RunFrames(2);
+		PrefabKit.RunFrames(2);
 		camera.gameObject.SetActive(true);
 		camera.Init();
-		T3Kit.RunFrames(2);
+		PrefabKit.RunFrames(2);
 
 		Assert.Null(preview.texture);
 		Assert.False(camera.GetSwitchEnable());
@@ -148,19 +148,19 @@ public class PhotoTests
 	{
 		TestHost.Start("BirthdayCake", 1);
 		GameData.Instance.CurSceneID = GameSceneID.BirthdayCake;
-		GameObject popup = T3Kit.Prefab("Cake_Shot", typeof(CakeShotControl));
-		T3Kit.Set(popup.GetComponent<CakeShotControl>(), "mRotationParent", T3Kit.Child(popup, "Rotation"));
-		T3Kit.Set(popup.GetComponent<CakeShotControl>(), "mPhotoFinishTrans", T3Kit.Child(popup, "Finish").transform);
-		T3Kit.Set(popup.GetComponent<CakeShotControl>(), "m_Picture", T3Kit.Ui<Image>("Picture", popup));
-		T3Kit.Set(popup.GetComponent<CakeShotControl>(), "m_Particle", T3Kit.Ui<ParticleSystem>("Particle", popup));
-		T3Kit.Ui<CCButton>("Download", popup).ButtonID = GameButtonID.Download;
+		GameObject popup = PrefabKit.Prefab("Cake_Shot", typeof(CakeShotControl));
+		PrefabKit.Set(popup.GetComponent<CakeShotControl>(), "mRotationParent", PrefabKit.Child(popup, "Rotation"));
+		PrefabKit.Set(popup.GetComponent<CakeShotControl>(), "mPhotoFinishTrans", PrefabKit.Child(popup, "Finish").transform);
+		PrefabKit.Set(popup.GetComponent<CakeShotControl>(), "m_Picture", PrefabKit.Ui<Image>("Picture", popup));
+		PrefabKit.Set(popup.GetComponent<CakeShotControl>(), "m_Particle", PrefabKit.Ui<ParticleSystem>("Particle", popup));
+		PrefabKit.Ui<CCButton>("Download", popup).ButtonID = GameButtonID.Download;
 		GameMainController.Instance.ShowPopup("Cake_Shot");
-		T3Kit.RunFrames(5);
+		PrefabKit.RunFrames(5);
 		string shot = Assert.Single(TestHost.Get<GameRecordStateModel>().getCakePhotoPaths());
 		Assert.True(File.Exists(shot + ".png") && File.Exists(shot + "_small.png"));
 
 		Object.FindObjectOfType<CakeShotControl>().GetComponentInChildren<CCButton>().OnPointerClick(null);
-		T3Kit.RunFrames(30);
+		PrefabKit.RunFrames(30);
 		string saved = Assert.Single(Directory.GetFiles(Path.Combine(Application.persistentDataPath, "gallery")));
 		Assert.Equal(File.ReadAllBytes(shot + ".png"), File.ReadAllBytes(saved));
 		Assert.Null(Object.FindObjectOfType<CakeShotControl>());

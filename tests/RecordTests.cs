@@ -4,11 +4,11 @@ using TabTale;
 using TabTale.Zenmenia;
 using UnityEngine;
 using Xunit;
-using static T1Kit;
+using static SceneKit;
 
 public class RecordTests : System.IDisposable
 {
-	public void Dispose() => T1Kit.Fresh();
+	public void Dispose() => SceneKit.Fresh();
 
 	static RecipeItemView Recipe(RecipeItemId id, GameObject priceTag)
 	{

@@ -5,7 +5,7 @@ using TabTale.Zenmenia;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using static T1Kit;
+using static SceneKit;
 
 public class PaidDouble : IBillingService
 {
@@ -15,7 +15,7 @@ public class PaidDouble : IBillingService
 
 public class StoreTests : System.IDisposable
 {
-	public void Dispose() => T1Kit.Fresh();
+	public void Dispose() => SceneKit.Fresh();
 
 	static readonly GameSceneID[] PaidScenes = { GameSceneID.Drinks, GameSceneID.Photo, GameSceneID.WeddingCake };
 
