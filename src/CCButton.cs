@@ -92,8 +92,8 @@ public class CCButton : GameView, IPointerDownHandler, IEventSystemHandler, IPoi
         }
         // Example: a captured scale of (2,2,2) becomes (2.2,2.2,2.2) while pressed and returns to
         // (2,2,2) on release; onPress is raised only when both flags allow it.
-        float num = (!press) ? 1f : 1.1f;
-        base.transform.localScale = this._localScale * num;
+        float scale = (!press) ? 1f : 1.1f;
+        base.transform.localScale = this._localScale * scale;
         this.onPress.Invoke(this, press);
     }
 

@@ -199,8 +199,8 @@ public class CCCharacterManager : GameView
 
 			if (list.IsArray)
 			{
-				int num = list.Count;
-				for (int j = 0; j < num; j++)
+				int itemCount = list.Count;
+				for (int j = 0; j < itemCount; j++)
 				{
 					string str = list[j].ToString();
 					CCDressItemData item = new CCDressItemData(str);

@@ -114,8 +114,8 @@ public class CCLoad
     {
         Camera main = Camera.main;
         // Example: a ratio of 0.5 on a 1920 by 1080 screen gives a 960 by 540 capture.
-        int width = (int)((float)Screen.width * ratio);
-        int height = (int)((float)Screen.height * ratio);
+        int width = (int)(Screen.width * ratio);
+        int height = (int)(Screen.height * ratio);
         Texture2D texture2D = new Texture2D(width, height, TextureFormat.RGB24, false);
         RenderTexture renderTexture = new RenderTexture(width, height, 24);
         main.targetTexture = renderTexture;
@@ -123,7 +123,7 @@ public class CCLoad
         // must be made active first.
         main.Render();
         RenderTexture.active = renderTexture;
-        texture2D.ReadPixels(new Rect(0f, 0f, (float)width, (float)height), 0, 0);
+        texture2D.ReadPixels(new Rect(0f, 0f, width, height), 0, 0);
         // Clearing the camera target and the active texture returns rendering to the screen before
         // the temporary texture is released.
         main.targetTexture = null;
@@ -143,9 +143,9 @@ public class CCLoad
             pCamera = Camera.main;
         }
         int height = Screen.height;
-        int num = (int)((float)_ShotWidth * ((float)height / 768f));
-        int num2 = (int)(((float)num - (float)_ShotWidth * ((float)height / 768f)) / 2f);
-        Rect pRect = new Rect((float)num2, 0f, (float)num, (float)height);
+        int width = (int)(_ShotWidth * (height / 768f));
+        int x = (int)((width - _ShotWidth * (height / 768f)) / 2f);
+        Rect pRect = new Rect(x, 0f, width, height);
         return CCLoad.GetScreenShotWithRect(pRect, pCamera, pTextureFormat);
     }
 

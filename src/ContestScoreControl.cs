@@ -103,8 +103,8 @@ public class ContestScoreControl : GameView {
 	private void SetScore(int score) {
         curScore = score;
         m_ScoreText.text = curScore.ToString();
-        float num = m_WaitPos + ((float)curScore / m_EndScore * (m_End_Y - m_WaitPos));
-        transform.SetLocal_Y(num);
+        float y = m_WaitPos + ((float)curScore / m_EndScore * (m_End_Y - m_WaitPos));
+        transform.SetLocal_Y(y);
     }
 
     #endregion
