@@ -1,6 +1,6 @@
 /*
- * Signals the game's views inject and no other file declares: the finger drag gesture, named
- * button presses, the scene's save point and popup closing.
+ * Signals the game's views inject: the finger drag gesture, named button presses, the scene's
+ * save point and popup closing.
  */
 using strange.extensions.signal.impl;
 
