@@ -114,6 +114,13 @@ public class PhotoTests
 		Assert.StartsWith("shot_", Path.GetFileName(saved));
 		Assert.False(album.albumShield.activeSelf);
 		Assert.Null(album.detailImage.texture);
+
+		// Back on the first page, a photo whose preview is gone shows the cover and opens nothing.
+		File.Delete(paths[5] + "_small.png");
+		previous.OnPointerClick(null);
+		PrefabKit.RunFrames(20);
+		Assert.Same(Cover, book[0].material.GetTexture("_MainTex"));
+		Assert.Equal(string.Empty, book[0].GetComponent<AlbumPhotoMananger>().photoPath);
 	}
 
 	[Fact]
