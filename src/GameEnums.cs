@@ -52,7 +52,7 @@ public enum AssetCategoryType
 	Spa_Pouch = 415,
 	Spa_Concealer = 416,
 	Spa_Perfume = 417,
-	Spa_Towel = 417,
+	Spa_Towel = 419,
 	Spa_PimpleSwab = 418,
 	Nail_Accessories = 510,
 	Nail_Polish = 511,

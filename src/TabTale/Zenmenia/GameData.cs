@@ -1670,10 +1670,10 @@ namespace TabTale.Zenmenia
 										return CCColorType.None;
 								}
 						case 1: {
-										return CCColorType.Red;
+										return CCColorType.Blue;
 								}
 						case 2: {
-										return CCColorType.Blue;
+										return CCColorType.Red;
 								}
 						case 3: {
 										return CCColorType.Green;
